@@ -98,7 +98,7 @@ public class MainDoScript : MonoBehaviour {
 
 		// A support unit is spawned only if a charge is left, and one is used up before spawning.
 		// Types other than tank and MRL spawn nothing.
-		if(_type==ActiveObjType.tank){
+		if(_type==ActiveObjType.Tank){
 			//get one support tank
 			if(StaticClassWithVariables.supportTanksCount<=0)
 				return;
@@ -143,7 +143,7 @@ public class MainDoScript : MonoBehaviour {
 		StaticClassWithVariables.savedStatistic=StaticClassWithVariables.statistic.Clone();
 		winner=_winner;
 
-		if(_winner==Winner.MyTeam)
+		if(_winner==Winner.blue)
 			UnityAnalyticsIntegration.WinTheGame(StaticClassWithVariables.statistic.personalKills,StaticClassWithVariables.CPFromScene);
 		else
 			UnityAnalyticsIntegration.LoseTheGame(StaticClassWithVariables.statistic.personalKills,StaticClassWithVariables.CPFromScene);

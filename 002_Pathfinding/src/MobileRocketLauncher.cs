@@ -31,7 +31,7 @@ public class MobileRocketLauncher : ArmedActiveObject {
      BaseStart();
       savedTransform=new GameObject("localAim").transform;
 
-     if(MySide==ObjSide.User && MyOrder==OrderTypes.none) SetOrder(OrderTypes.defend);
+     if(MySide==ObjSide.Blue && MyOrder==OrderTypes.none) SetOrder(OrderTypes.defend);
 
       Initialization();
 

@@ -125,7 +125,7 @@ public class RunTimeService : MonoBehaviour {
 			InGameHealerTimer();
 		}
 		
-		if(StaticClassWithVariables.gameState == CampaignState.Active)
+		if(StaticClassWithVariables.gameState == GameState.menu)
 		{
 			Healing();
 		}
@@ -136,8 +136,8 @@ public class RunTimeService : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// While the campaign is Active, every two seconds all Blue objects are set straight to full
-	/// health.
+	/// In the menu level (its background battle), every two seconds all Blue objects are set
+	/// straight to full health.
 	/// </summary>
 	void Healing()
 	{

@@ -112,7 +112,7 @@ public static class StaticServiceClass {
     /// "metric" lies on either of two parallel rays; the unit is matched by root name, so units
     /// sharing a name ignore each other.
     /// </summary>
-    public static bool CheckFreeRoute(GameObject _go, Vector3 point1, Vector3 point2, float yShift) {
+    public static bool CheckFreeRoute(GameObject _go, Vector3 point1, Vector3 point2, float yShift = 0) {
         //check way foward
         point2 = new Vector3(point2.x, point1.y, point2.z);
         RaycastHit[] hits;
@@ -243,8 +243,10 @@ public static class StaticServiceClass {
         if (sceneNum == 0) {
             //if it is main menu scene - we do not need anything, but menu music
             AudioManager.SetMusic(MusicStat.Menu);
+            StaticClassWithVariables.gameState = GameState.menu;
         } else {
             AudioManager.SetMusic(MusicStat.GamePlay);
+            StaticClassWithVariables.gameState = GameState.going;
         }
         GameObject.Find("MainCamera").camera.enabled = true;
         StaticClassWithVariables.CPFromScene = 0;
@@ -403,7 +405,7 @@ public static class StaticServiceClass {
         int friendlyObjects = 0;
         int enemyObjects = 0;
         foreach (var objKey in objs) {
-            if (StaticClassWithVariables.AllActiveObjects[objKey].MySide == ObjSide.Friendly) {
+            if (StaticClassWithVariables.AllActiveObjects[objKey].MySide == ObjSide.Blue) {
                 friendlyObjects++;
             }
             if (StaticClassWithVariables.AllActiveObjects[objKey].MySide == ObjSide.Red) {

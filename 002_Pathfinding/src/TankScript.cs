@@ -43,7 +43,7 @@ public class TankScript:ArmedActiveObject
 		// sets move targets that the base setup may overwrite.
 		BaseStart();//вызываем первый бейз старт
 		// Player tanks with no order default to defending their spawn point.
-		if(MySide==ObjSide.Player && MyOrder==OrderTypes.none ) SetOrder(OrderTypes.defend);
+		if(MySide==ObjSide.Blue && MyOrder==OrderTypes.none ) SetOrder(OrderTypes.defend);
 		Initialization();
 	}
 	

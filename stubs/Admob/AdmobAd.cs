@@ -1,0 +1,29 @@
+// Stand-in for the ad plugin's AdmobAd: a plain stand-in of the ad service. Nothing is shown; each
+// call is answered by the AdmobAdAgent's events on a later frame, as the service would answer it.
+public class AdmobAd
+{
+	public enum BannerAdType { Banner }
+	public enum AdLayout { Top }
+
+	static AdmobAd instance;
+
+	// What was asked, for a look from outside.
+	public bool adEnabled, bannerShown;
+
+	public static AdmobAd Instance()
+	{
+		if (instance == null) instance = new AdmobAd();
+		return instance;
+	}
+
+	public void EnableAd() { adEnabled = true; }
+	public void DisableAd() { adEnabled = false; }
+	public void DestroyBannerAd() { bannerShown = false; }
+
+	public void LoadInterstitialAd(bool isTesting) { AdmobAdAgent.Later(AdmobAdAgent.InterstitialReceived); }
+	public void ShowInterstitialAd() { AdmobAdAgent.Later(AdmobAdAgent.InterstitialPresented); }
+
+	public void LoadBannerAd(BannerAdType type, AdLayout layout) { AdmobAdAgent.Later(AdmobAdAgent.BannerReceived); }
+	public void ShowBannerAd() { bannerShown = true; AdmobAdAgent.Later(AdmobAdAgent.BannerShown); }
+	public void HideBannerAd() { bannerShown = false; AdmobAdAgent.Later(AdmobAdAgent.BannerHidden); }
+}

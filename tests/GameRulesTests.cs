@@ -1,0 +1,168 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Rules of the game's own code that its jobs rest on. The game's state is static: each test puts
+// back what it changes.
+public class GameRulesTests
+{
+	[Theory]
+	[InlineData(SkillsID.MainTankVelocityAndManeuverability, 3, 1.3f)]
+	[InlineData(SkillsID.MainTankShootRate, 2, 1.2f)]
+	[InlineData(SkillsID.MainTankCapacity, 2, 20f)]
+	[InlineData(SkillsID.FirePower, 1, 1.2f)]
+	[InlineData(SkillsID.ArmorQuality, 3, 1.6f)]
+	[InlineData(SkillsID.Economic, 1, 1.2f)]
+	[InlineData(SkillsID.PriceForKill, 2, 1.6f)]
+	[InlineData(SkillsID.RepairQuality, 2, 1.4f)]
+	[InlineData(SkillsID.InGameTankRepaire, 1, 0f)]
+	public void SkillEffectGrowsWithItsOwnLevel(SkillsID skill, int level, float expected)
+	{
+		int[] saved = StaticClassWithVariables.Skills;
+		try {
+			StaticClassWithVariables.Skills = new int[9];
+			StaticClassWithVariables.Skills[(int)skill] = level;
+			Assert.Equal(expected, StaticServiceClass.getSkillsEffect(skill), 4);
+		} finally {
+			StaticClassWithVariables.Skills = saved;
+		}
+	}
+
+	[Theory]
+	[InlineData(10, 1, 1, 2, 2, 2)]
+	[InlineData(10, 3, 2, 1, 0, 0)]
+	public void PackageSpaceCountsTwoSlotsPerUnitAndNeverGoesNegative(int maxPackage, int tanks, int mrls, int repairs, int reloads, int expected)
+	{
+		int[] saved = { StaticClassWithVariables.maxPackage, StaticClassWithVariables.supportTanksCount, StaticClassWithVariables.supportMRLCount,
+			StaticClassWithVariables.repairKeysCount, StaticClassWithVariables.reloadsCount };
+		try {
+			StaticClassWithVariables.maxPackage = maxPackage;
+			StaticClassWithVariables.supportTanksCount = tanks;
+			StaticClassWithVariables.supportMRLCount = mrls;
+			StaticClassWithVariables.repairKeysCount = repairs;
+			StaticClassWithVariables.reloadsCount = reloads;
+			Assert.Equal(expected, StaticServiceClass.returnFreePackageSpace());
+		} finally {
+			StaticClassWithVariables.maxPackage = saved[0];
+			StaticClassWithVariables.supportTanksCount = saved[1];
+			StaticClassWithVariables.supportMRLCount = saved[2];
+			StaticClassWithVariables.repairKeysCount = saved[3];
+			StaticClassWithVariables.reloadsCount = saved[4];
+		}
+	}
+
+	// Health 100 hit by 30: armor is taken off the damage, blue armor is raised by the armor skill
+	// (level 3: x1.6), and a hit always takes at least 1.
+	[Theory]
+	[InlineData(10f, 0, 80f)]
+	[InlineData(10f, 3, 76.25f)]
+	[InlineData(50f, 0, 99f)]
+	public void DamageGoesThroughArmor(float armor, int armorSkill, float healthLeft)
+	{
+		int[] savedSkills = StaticClassWithVariables.Skills;
+		GameObject ui = new GameObject("ui");
+		GameObject text = new GameObject("text");
+		GameObject unit = new GameObject("unit");
+		try {
+			StaticClassWithVariables.Skills = new int[9];
+			StaticClassWithVariables.Skills[(int)SkillsID.ArmorQuality] = armorSkill;
+			text.AddComponent<TextMesh>();
+			text.AddComponent<TextPref>();
+			ui.AddComponent<MainInterfaceScript>().Prefab3dText = text;
+			AllActiveObjectsScript target = unit.AddComponent<AllActiveObjectsScript>();
+			target.MySide = ObjSide.Blue;
+			target.Health = target.MaxHealth = 100;
+			target.Armor = armor;
+
+			Assert.False(target.getDamage(30));
+			Assert.Equal(healthLeft, target.Health, 3);
+		} finally {
+			StaticClassWithVariables.Skills = savedSkills;
+			unit.SetActive(false);
+			Object.Destroy(unit);
+			Object.Destroy(text);
+			Object.Destroy(ui);
+			MainInterfaceScript.instance = null;
+		}
+	}
+
+	// Without the full version only the first four missions can be played, whatever a save says.
+	[Fact]
+	public void MissionsBeyondTheFourthStayLocked()
+	{
+		SceneInfo[] saved = StaticClassWithVariables.sceneInfo;
+		bool[] expected = Enumerable.Range(0, 16).Select(i => i < 4).ToArray();
+		try {
+			PlayerPrefs.DeleteKey("CAMPAIGNDATA");
+			StaticServiceClass.LoadCampaignData();
+			Assert.Equal(expected, StaticClassWithVariables.sceneInfo.Select(s => s.canBeplayed));
+
+			foreach (SceneInfo s in StaticClassWithVariables.sceneInfo) s.canBeplayed = true;
+			StaticServiceClass.SaveCampaignData();
+			StaticServiceClass.LoadCampaignData();
+			Assert.Equal(expected, StaticClassWithVariables.sceneInfo.Select(s => s.canBeplayed));
+		} finally {
+			PlayerPrefs.DeleteKey("CAMPAIGNDATA");
+			StaticClassWithVariables.sceneInfo = saved;
+		}
+	}
+
+	// The data file names every mission and technology; a level with an enemy AI gets its waves,
+	// and the menu's background battle only ever attacks the blue fort (it must never end).
+	[Fact]
+	public void LoadXmlDataFillsMissionsTechnologiesAndWaves()
+	{
+		SceneInfo[] saved = StaticClassWithVariables.sceneInfo;
+		GameObject main = new GameObject("MainGameObj");
+		GameObject factory = new GameObject("FactoryRed");
+		try {
+			MainResContainer res = main.AddComponent<MainResContainer>();
+			AIMainStatic ai = factory.AddComponent<AIMainStatic>();
+			StaticClassWithVariables.sceneInfo = new SceneInfo[16];
+
+			res.LoadXmlData(3);
+			Assert.All(StaticClassWithVariables.sceneInfo, s => Assert.False(string.IsNullOrEmpty(s.MissionName) || string.IsNullOrEmpty(s.MissionText)));
+			Assert.Equal(16, StaticClassWithVariables.sceneInfo.Select(s => s.MissionName).Distinct().Count());
+			Assert.Equal(StaticClassWithVariables.SkillPrice.Length, res.skillsTxt.Title.Length);
+			Assert.Equal(StaticClassWithVariables.SkillPrice.Length, res.skillsTxt.Description.Length);
+			Assert.NotEmpty(ai.waves);
+			Assert.All(ai.waves, w => Assert.True(w.objectCount > 0));
+			Assert.Equal(0, ai.currentWave);
+
+			ai.currentWave = 1;
+			res.LoadXmlData(0);
+			Assert.NotEmpty(ai.waves);
+			Assert.All(ai.waves, w => Assert.Equal(ActiveObjType.Fort, w.prefferedType));
+			Assert.Equal(0, ai.currentWave);
+		} finally {
+			StaticClassWithVariables.sceneInfo = saved;
+			Object.Destroy(factory);
+			Object.Destroy(main);
+			AIMainStatic.instance = null;
+			MainResContainer.instance = null;
+		}
+	}
+
+	[Fact]
+	public void SavedValuesComeBackFromTheirBytes()
+	{
+		int[] skills = { 0, 1, 2, 3, 0, 1, 2, 0, 1 };
+		Assert.Equal(skills, BinarySerialization.Extender.GetObject<int[]>(BinarySerialization.Extender.GetBytes(skills), 0));
+
+		SceneInfo[] scenes = { new SceneInfo { passed = true, canBeplayed = true, MissionName = "a", CPGained = 12, personalKills = 3, PlayedTimes = 2 }, new SceneInfo() };
+		SceneInfo[] back = BinarySerialization.Extender.GetObject<SceneInfo[]>(BinarySerialization.Extender.GetBytes(scenes), 0);
+		Assert.Equal(2, back.Length);
+		Assert.True(back[0].passed && back[0].canBeplayed && !back[1].passed);
+		Assert.Equal("a", back[0].MissionName);
+		Assert.Equal(new[] { 12, 3, 2 }, new[] { back[0].CPGained, back[0].personalKills, back[0].PlayedTimes });
+	}
+
+	[Fact]
+	public void ListComparerSortsHeaviestFirstAndNullsLast()
+	{
+		List<ObjectWithWeight> list = new List<ObjectWithWeight> { new ObjectWithWeight(1, null), null, new ObjectWithWeight(5, null), new ObjectWithWeight(3, null) };
+		list.Sort(new ListComparer());
+		Assert.Equal(new float?[] { 5, 3, 1, null }, list.Select(o => o?.Weight));
+	}
+}

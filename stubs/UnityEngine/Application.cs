@@ -39,12 +39,7 @@ namespace UnityEngine
 		// Takes effect at the end of the frame.
 		public static void LoadLevel(int index) { Engine.pendingLevel = index; }
 
-		public static void LoadLevel(string name)
-		{
-			int index = EngineHost.LevelNames == null ? -1 : Array.IndexOf(EngineHost.LevelNames, name);
-			if (index < 0) { Debug.Log("Level '" + name + "' is not in the build."); return; }
-			LoadLevel(index);
-		}
+		public static void LoadLevel(string name) { LoadLevel(Array.IndexOf(EngineHost.LevelNames, name)); }
 
 		public static void OpenURL(string url) { EngineHost.OpenedUrls.Add(url); }
 		public static void Quit() { EngineHost.QuitRequested = true; }

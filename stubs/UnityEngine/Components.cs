@@ -28,20 +28,17 @@ namespace UnityEngine
 
 	public class MeshRenderer : Renderer { }
 
-	public class Collider : Component
+	public abstract class Collider : Component
 	{
 		[SerializeField] bool m_Enabled = true;
 
 		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
 
 		// The point of this collider's world shape nearest to p (p itself when inside).
-		internal virtual Vector3 ClosestPoint(Vector3 p) { return transform.position; }
+		internal abstract Vector3 ClosestPoint(Vector3 p);
 
 		// Entry distance of a ray (0 when it starts inside), with the surface normal there.
-		internal virtual bool Raycast(Vector3 origin, Vector3 dir, float maxDistance, out float distance, out Vector3 normal)
-		{
-			distance = 0; normal = Vector3.zero; return false;
-		}
+		internal abstract bool Raycast(Vector3 origin, Vector3 dir, float maxDistance, out float distance, out Vector3 normal);
 
 		internal static Vector3 Abs(Vector3 v) { return new Vector3(Math.Abs(v.x), Math.Abs(v.y), Math.Abs(v.z)); }
 	}
@@ -79,10 +76,7 @@ namespace UnityEngine
 			float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
 			for (int axis = 0; axis < 3; axis++)
 			{
-				float o = axis == 0 ? origin.x : axis == 1 ? origin.y : origin.z;
-				float d = axis == 0 ? dir.x : axis == 1 ? dir.y : dir.z;
-				float lo = axis == 0 ? min.x : axis == 1 ? min.y : min.z;
-				float hi = axis == 0 ? max.x : axis == 1 ? max.y : max.z;
+				float o = At(origin, axis), d = At(dir, axis), lo = At(min, axis), hi = At(max, axis);
 				if (Math.Abs(d) < 1e-9f)
 				{
 					if (o < lo || o > hi) return false;
@@ -105,6 +99,8 @@ namespace UnityEngine
 			distance = tmin;
 			return true;
 		}
+
+		static float At(Vector3 v, int axis) { return axis == 0 ? v.x : axis == 1 ? v.y : v.z; }
 	}
 
 	public class SphereCollider : Collider
@@ -181,12 +177,10 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		[SerializeField] bool m_Orthographic = true;
 		[SerializeField] float m_OrthographicSize = 5;
 		[SerializeField] Rect m_PixelRect;
 		[SerializeField] bool m_HasPixelRect;
 
-		public bool orthographic { get { return m_Orthographic; } set { m_Orthographic = value; } }
 		public float orthographicSize { get { return m_OrthographicSize; } set { m_OrthographicSize = value; } }
 		public Rect pixelRect
 		{
@@ -282,7 +276,7 @@ namespace UnityEngine
 	public class Collision
 	{
 		internal Collision() { }
-		public GameObject gameObject { get; internal set; }
+		public GameObject gameObject { get; }
 	}
 
 	// Blank placeholder assets, made by the host with a name.
@@ -312,10 +306,7 @@ namespace UnityEngine
 		public Texture2D(string name) { this.name = name; }
 	}
 
-	public class Font : Object
-	{
-		public Font(string name) { this.name = name; }
-	}
+	public class Font : Object { }
 
 	public class TextAsset : Object
 	{

@@ -131,16 +131,14 @@ namespace UnityEngine
 			go.SetActiveFlag(true);
 			if (!go.activeInHierarchy) return;
 			foreach (MonoBehaviour mb in SubtreeBehaviours(go))
-				if (!mb.destroyed && mb.go.activeInHierarchy && !deferred.Contains(mb)) Wake(mb);
+				if (mb.go.activeInHierarchy && !deferred.Contains(mb)) Wake(mb);
 		}
 
 		// ---- finding ----
 
 		internal static GameObject Find(string path)
 		{
-			bool rooted = path.StartsWith("/");
-			string[] parts = path.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
-			if (parts.Length == 0) return null;
+			string[] parts = path.Split('/');
 			foreach (GameObject go in objects)
 			{
 				if (go.destroyed || go.name != parts[parts.Length - 1] || !go.activeInHierarchy) continue;
@@ -151,7 +149,7 @@ namespace UnityEngine
 					t = t.parent;
 					match = t != null && t.name == parts[i];
 				}
-				if (match && (!rooted || t.parent == null)) return go;
+				if (match) return go;
 			}
 			return null;
 		}
@@ -162,7 +160,6 @@ namespace UnityEngine
 			foreach (GameObject go in objects)
 			{
 				if (go.destroyed || !go.activeInHierarchy) continue;
-				if (type.IsInstanceOfType(go)) found.Add(go);
 				foreach (Component c in go.components)
 					if (!c.destroyed && type.IsInstanceOfType(c)) found.Add(c);
 			}
@@ -175,10 +172,8 @@ namespace UnityEngine
 
 		internal static Object Clone(Object original, Vector3? position, Quaternion? rotation)
 		{
-			if (!Object.Alive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject src = original as GameObject;
-			if (src == null && original is Component) src = ((Component)original).go;
-			if (src == null) throw new ArgumentException("Only GameObjects and components can be instantiated here.");
+			if (!Object.Alive(src)) throw new ArgumentException("The Object you want to instantiate is null.");
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>();
 			List<KeyValuePair<Component, Component>> pairs = new List<KeyValuePair<Component, Component>>();
 			GameObject root = CloneTree(src, null, map, pairs);
@@ -210,13 +205,13 @@ namespace UnityEngine
 			map[src.transform] = g.transform;
 			foreach (Component c in src.components)
 			{
-				if (c is Transform || c.destroyed) continue;
+				if (c is Transform) continue;
 				Component d = Create(g, c.GetType());
 				map[c] = d;
 				pairs.Add(new KeyValuePair<Component, Component>(c, d));
 			}
-			foreach (Transform child in src.transform.children.ToArray())
-				if (!child.destroyed) CloneTree(child.go, g.transform, map, pairs);
+			foreach (Transform child in src.transform.children)
+				CloneTree(child.go, g.transform, map, pairs);
 			return g;
 		}
 
@@ -325,36 +320,17 @@ namespace UnityEngine
 			}
 		}
 
+		// Callers destroy GameObjects only.
 		static void DestroyNow(Object obj)
 		{
-			if (!Object.Alive(obj)) return;
 			GameObject g = obj as GameObject;
-			if (g != null)
-			{
-				if (g.isPrefab) return;
-				List<MonoBehaviour> all = SubtreeBehaviours(g);
-				foreach (MonoBehaviour mb in all.Where(mb => mb.awoken && mb.running).ToList()) Call(mb, "OnDisable");
-				foreach (MonoBehaviour mb in all) if (mb.awoken) Call(mb, "OnDestroy");
-				g.transform.SetParentKeepLocal(null);
-				MarkDestroyed(g);
-				objects.RemoveAll(o => o.destroyed);
-				return;
-			}
-			Component c = obj as Component;
-			if (c is Transform) { Debug.Log("Destroying the transform component is not allowed."); return; }
-			if (c != null)
-			{
-				MonoBehaviour mb = c as MonoBehaviour;
-				if (mb != null && mb.awoken)
-				{
-					if (mb.running) Call(mb, "OnDisable");
-					Call(mb, "OnDestroy");
-				}
-				c.destroyed = true;
-				c.go.components.Remove(c);
-				return;
-			}
-			obj.destroyed = true;
+			if (!Object.Alive(g) || g.isPrefab) return;
+			List<MonoBehaviour> all = SubtreeBehaviours(g);
+			foreach (MonoBehaviour mb in all.Where(mb => mb.awoken && mb.running).ToList()) Call(mb, "OnDisable");
+			foreach (MonoBehaviour mb in all) if (mb.awoken) Call(mb, "OnDestroy");
+			g.transform.SetParentKeepLocal(null);
+			MarkDestroyed(g);
+			objects.RemoveAll(o => o.destroyed);
 		}
 
 		static void MarkDestroyed(GameObject g)
@@ -366,16 +342,13 @@ namespace UnityEngine
 
 		internal static void KeepAcrossLoads(Object target)
 		{
-			GameObject g = target as GameObject;
-			if (g == null && target is Component) g = ((Component)target).go;
-			if (g != null) g.transform.root.go.keepOnLoad = true;
+			((GameObject)target).transform.root.go.keepOnLoad = true;
 		}
 
 		// ---- coroutines ----
 
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
-			if (routine == null) return null;
 			Coroutine c = new Coroutine { owner = owner, routine = routine };
 			if (Step(c)) coroutines.Add(c);
 			return c;

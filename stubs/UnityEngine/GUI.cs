@@ -31,8 +31,6 @@ namespace UnityEngine
 		[SerializeField] RectOffset m_Padding = new RectOffset();
 		[SerializeField] GUIStyleState m_Normal = new GUIStyleState(), m_OnNormal = new GUIStyleState(), m_Active = new GUIStyleState();
 
-		public GUIStyle() { }
-
 		public Font font { get { return m_Font; } set { m_Font = value; } }
 		public int fontSize { get { return m_FontSize; } set { m_FontSize = value; } }
 		public FontStyle fontStyle { get { return m_FontStyle; } set { m_FontStyle = value; } }
@@ -61,11 +59,7 @@ namespace UnityEngine
 
 	public sealed class GUISkin : Object
 	{
-		internal GUISkin()
-		{
-			name = "GameSkin";
-			button.alignment = TextAnchor.MiddleCenter;
-		}
+		internal GUISkin() { button.alignment = TextAnchor.MiddleCenter; }
 
 		public GUIStyle label { get; } = new GUIStyle();
 		public GUIStyle button { get; } = new GUIStyle();
@@ -169,9 +163,7 @@ namespace UnityEngine
 		{
 			theSkin = null;
 			pressed.Clear();
-			groups.Clear();
-			offset = new Vector2(0, 0);
-			script = null;
+			BeginScript(null);
 		}
 	}
 }

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
 	public enum KeyCode { Tab = 9, Space = 32, A = 97, G = 103 }
-	public enum TouchPhase { Began = 0, Moved = 1, Ended = 3 }
+	public enum TouchPhase { Began = 0, Ended = 3 }
 
 	public struct Touch
 	{
@@ -56,9 +56,8 @@ namespace UnityEngine
 
 		internal static void EndFrame()
 		{
-			down = up = frameMouseDown = frameMouseUp = false;
-			keys.Clear();
-			scroll = 0;
+			ResetInputAxes();
+			frameMouseDown = frameMouseUp = false;
 		}
 
 		internal static void Reset()

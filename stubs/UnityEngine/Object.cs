@@ -46,7 +46,6 @@ namespace UnityEngine
 
 		public int layer;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -112,7 +111,7 @@ namespace UnityEngine
 
 		public GameObject gameObject { get { return go; } }
 		public Transform transform { get { return go == null ? null : go.transform; } }
-		public override string name { get { return go.name; } set { go.name = value; } }
+		public override string name { get { return go.name; } }
 
 		public T GetComponent<T>() where T : Component { return go.GetComponent<T>(); }
 		public void SendMessage(string methodName) { go.SendMessage(methodName); }
@@ -207,19 +206,12 @@ namespace UnityEngine
 			return new Vector3(Div(v.x, scale.x), Div(v.y, scale.y), Div(v.z, scale.z));
 		}
 
-		// A direct child by name (a path "a/b" walks down).
+		// A direct child by name.
 		public Transform Find(string name)
 		{
-			Transform t = this;
-			foreach (string part in name.Split('/'))
-			{
-				Transform next = null;
-				foreach (Transform c in t.children)
-					if (!c.destroyed && c.name == part) { next = c; break; }
-				if (next == null) return null;
-				t = next;
-			}
-			return t;
+			foreach (Transform c in children)
+				if (!c.destroyed && c.name == name) return c;
+			return null;
 		}
 
 		public Transform FindChild(string name) { return Find(name); }
@@ -232,22 +224,7 @@ namespace UnityEngine
 	{
 		[SerializeField] bool m_Enabled = true;
 
-		public bool enabled
-		{
-			get { return m_Enabled; }
-			set
-			{
-				if (value == m_Enabled) return;
-				MonoBehaviour mb = this as MonoBehaviour;
-				bool wasRunning = mb != null && mb.awoken && go.activeInHierarchy && m_Enabled;
-				m_Enabled = value;
-				if (mb != null && mb.awoken && go.activeInHierarchy && !go.isPrefab)
-				{
-					if (value) Engine.Call(mb, "OnEnable");
-					else if (wasRunning) Engine.Call(mb, "OnDisable");
-				}
-			}
-		}
+		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -260,9 +237,7 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(string methodName)
 		{
-			System.Reflection.MethodInfo m = Engine.FindMethod(GetType(), methodName);
-			if (m == null) { Debug.Log("Coroutine '" + methodName + "' couldn't be started!"); return null; }
-			return Engine.StartCoroutine(this, (IEnumerator)m.Invoke(this, null));
+			return Engine.StartCoroutine(this, (IEnumerator)Engine.FindMethod(GetType(), methodName).Invoke(this, null));
 		}
 	}
 

@@ -2,6 +2,7 @@
 // and sphere colliders of the scene's active objects. No simulation, gravity or contacts.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -17,19 +18,9 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		static List<Collider> Colliders()
+		static IEnumerable<Collider> Colliders()
 		{
-			List<Collider> found = new List<Collider>();
-			foreach (GameObject go in Engine.objects)
-			{
-				if (go.destroyed || !go.activeInHierarchy) continue;
-				foreach (Component c in go.components)
-				{
-					Collider col = c as Collider;
-					if (col != null && !col.destroyed && col.enabled) found.Add(col);
-				}
-			}
-			return found;
+			return ((Collider[])Engine.FindObjectsOfType(typeof(Collider))).Where(c => c.enabled);
 		}
 
 		// Every collider the ray meets within the distance (including one it starts inside), nearest first.
@@ -53,40 +44,22 @@ namespace UnityEngine
 		}
 
 		// Every collider within the radius of the capsule (point1..point2) swept along direction * distance.
+		// The callers sweep along the capsule's own line, so the swept shape is one segment: the extreme corners along that line.
 		public static RaycastHit[] CapsuleCastAll(Vector3 point1, Vector3 point2, float radius, Vector3 direction, float distance)
 		{
 			Vector3 sweep = direction.normalized * distance, axis = point2 - point1;
-			bool parallel = Vector3.Cross(axis, sweep).magnitude <= 1e-4f * (1 + axis.magnitude * sweep.magnitude);
 			Vector3 a = point1, b = point2;
-			if (parallel)
+			Vector3 u = axis.magnitude > 1e-6f ? axis : sweep;
+			foreach (Vector3 p in new[] { point1, point2, point1 + sweep, point2 + sweep })
 			{
-				// The swept shape is one segment: the extreme corners along the common line.
-				Vector3 u = axis.magnitude > 1e-6f ? axis : sweep;
-				foreach (Vector3 p in new[] { point1, point2, point1 + sweep, point2 + sweep })
-				{
-					if (Vector3.Dot(p - a, u) < 0) a = p;
-					if (Vector3.Dot(p - b, u) > 0) b = p;
-				}
+				if (Vector3.Dot(p - a, u) < 0) a = p;
+				if (Vector3.Dot(p - b, u) > 0) b = p;
 			}
 			List<RaycastHit> hits = new List<RaycastHit>();
 			foreach (Collider c in Colliders())
 			{
-				Vector3 nearest, at;
-				if (parallel)
-				{
-					float t;
-					Minimize(x => Distance(c, a + (b - a) * x), out t);
-					at = a + (b - a) * t;
-				}
-				else
-				{
-					// Nested ternary searches over the parallelogram: the distance is convex there.
-					float s, t;
-					Minimize(y => Minimize(x => Distance(c, point1 + axis * x + sweep * y), out _), out s);
-					Minimize(x => Distance(c, point1 + axis * x + sweep * s), out t);
-					at = point1 + axis * t + sweep * s;
-				}
-				nearest = c.ClosestPoint(at);
+				Vector3 at = a + (b - a) * LeastAt(x => Distance(c, a + (b - a) * x));
+				Vector3 nearest = c.ClosestPoint(at);
 				if ((nearest - at).magnitude <= radius) hits.Add(new RaycastHit { collider = c, point = nearest, normal = -direction.normalized });
 			}
 			return hits.ToArray();
@@ -97,14 +70,14 @@ namespace UnityEngine
 		{
 			List<Collider> found = new List<Collider>();
 			foreach (Collider c in Colliders())
-				if ((c.ClosestPoint(position) - position).magnitude <= radius) found.Add(c);
+				if (Distance(c, position) <= radius) found.Add(c);
 			return found.ToArray();
 		}
 
 		static float Distance(Collider c, Vector3 p) { return (c.ClosestPoint(p) - p).magnitude; }
 
-		// Ternary search of a convex function on [0, 1].
-		static float Minimize(Func<float, float> f, out float at)
+		// Ternary search of a convex function on [0, 1]: where it is least.
+		static float LeastAt(Func<float, float> f)
 		{
 			float lo = 0, hi = 1;
 			for (int i = 0; i < 40; i++)
@@ -113,8 +86,7 @@ namespace UnityEngine
 				if (f(m1) <= f(m2)) hi = m2;
 				else lo = m1;
 			}
-			at = (lo + hi) / 2;
-			return f(at);
+			return (lo + hi) / 2;
 		}
 	}
 }

@@ -121,6 +121,15 @@ public class BattleJobsTests
 		host.Run("drag 240 768 150 250");
 		Assert.NotNull(GameObject.Find("MRLBLUE(Clone)"));
 		Assert.Equal(0, StaticClassWithVariables.supportMRLCount);
+
+		// Past the cap of blue objects the buttons read "max" and deploy nothing.
+		StaticClassWithVariables.supportTanksCount = 1;
+		for (int i = 0; i < 7; i++)
+			UnityEngine.Object.Instantiate(MainResContainer.instance.goPrefab[0], new Vector3(10 + 2 * i, 0.34f, 20), Quaternion.identity);
+		host.Run("wait 1.1");
+		Assert.Contains("\"max\"", host.Run("screen"));
+		host.Run("drag 60 768 330 250");
+		Assert.Equal(1, StaticClassWithVariables.supportTanksCount);
 	}
 
 	[Fact]

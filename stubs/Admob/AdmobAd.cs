@@ -7,8 +7,8 @@ public class AdmobAd
 
 	static AdmobAd instance;
 
-	// What was asked, for a look from outside.
-	public bool adEnabled, bannerShown;
+	// Whether the banner was asked to show, for a look from outside.
+	public bool bannerShown;
 
 	public static AdmobAd Instance()
 	{
@@ -16,8 +16,8 @@ public class AdmobAd
 		return instance;
 	}
 
-	public void EnableAd() { adEnabled = true; }
-	public void DisableAd() { adEnabled = false; }
+	public void EnableAd() { }
+	public void DisableAd() { }
 	public void DestroyBannerAd() { bannerShown = false; }
 
 	public void LoadInterstitialAd(bool isTesting) { AdmobAdAgent.Later(AdmobAdAgent.InterstitialReceived); }

@@ -65,6 +65,11 @@ public class BattleJobsTests
 		Assert.Equal(1, StaticClassWithVariables.statistic.tanksKilled);
 		Assert.Equal(1, StaticClassWithVariables.statistic.personalKills);
 		Assert.InRange(StaticClassWithVariables.MainTankScript.shotsLeft, 20, 29);
+
+		money = StaticClassWithVariables.money;
+		Unit("CannonTurretRed").getDamage(100000);
+		host.Run("wait 0.2");
+		Assert.Equal(money + 150, StaticClassWithVariables.money);
 	}
 
 	[Fact]
@@ -223,7 +228,12 @@ public class BattleJobsTests
 	[Fact]
 	public void G14_EnemyWavesGatherAtTheMeetingPointThenAttackTheirTargetAndTheLastRepeats()
 	{
-		Host host = Battle();
+		// The menu's background battle spends the red budget; the mission starts with its own.
+		Host host = TestGame.Start();
+		host.Run("wait 30");
+		Assert.True(StaticClassWithVariables.enemyMoney < 5000);
+		Application.LoadLevel(2);
+		host.Run("wait 0.1");
 		AIMainStatic ai = AIMainStatic.instance;
 		Func<AllActiveObjectsScript[]> wave = () => StaticClassWithVariables.AllActiveObjects.Keys.Where(go => go.name == "bornedredtank")
 			.Select(go => StaticClassWithVariables.AllActiveObjects[go]).ToArray();
@@ -396,10 +406,11 @@ public class BattleJobsTests
 		for (int i = 0; i < 5; i++) host.Run("scroll -1");
 		Assert.Equal(14, Camera.main.orthographicSize);
 
+		host.Run("wait 3");
 		Vector3 still = camera.position;
 		Unit("CannonTurretRed").getDamage(100000);
 		host.Run("wait 0.1");
-		Assert.NotEqual(still, camera.position);
+		Assert.InRange(Vector3.Distance(still, camera.position), 0.1f, 1);
 		host.Run("wait 1");
 		Assert.InRange(Vector3.Distance(still, camera.position), 0, 0.01f);
 	}

@@ -53,12 +53,14 @@ public class GameRulesTests
 	}
 
 	// Health 100 hit by 30: armor is taken off the damage, blue armor is raised by the armor skill
-	// (level 3: x1.6), and a hit always takes at least 1.
+	// (level 3: x1.6), red armor is lowered by the fire power skill (level 3: /1.6), and a hit
+	// always takes at least 1.
 	[Theory]
-	[InlineData(10f, 0, 80f)]
-	[InlineData(10f, 3, 76.25f)]
-	[InlineData(50f, 0, 99f)]
-	public void DamageGoesThroughArmor(float armor, int armorSkill, float healthLeft)
+	[InlineData(ObjSide.Blue, SkillsID.ArmorQuality, 10f, 0, 80f)]
+	[InlineData(ObjSide.Blue, SkillsID.ArmorQuality, 10f, 3, 86f)]
+	[InlineData(ObjSide.Red, SkillsID.FirePower, 10f, 3, 76.25f)]
+	[InlineData(ObjSide.Blue, SkillsID.ArmorQuality, 50f, 0, 99f)]
+	public void DamageGoesThroughArmor(ObjSide side, SkillsID skill, float armor, int skillLevel, float healthLeft)
 	{
 		int[] savedSkills = StaticClassWithVariables.Skills;
 		GameObject ui = new GameObject("ui");
@@ -66,12 +68,12 @@ public class GameRulesTests
 		GameObject unit = new GameObject("unit");
 		try {
 			StaticClassWithVariables.Skills = new int[9];
-			StaticClassWithVariables.Skills[(int)SkillsID.ArmorQuality] = armorSkill;
+			StaticClassWithVariables.Skills[(int)skill] = skillLevel;
 			text.AddComponent<TextMesh>();
 			text.AddComponent<TextPref>();
 			ui.AddComponent<MainInterfaceScript>().Prefab3dText = text;
 			AllActiveObjectsScript target = unit.AddComponent<AllActiveObjectsScript>();
-			target.MySide = ObjSide.Blue;
+			target.MySide = side;
 			target.Health = target.MaxHealth = 100;
 			target.Armor = armor;
 

@@ -282,10 +282,10 @@ public class AllActiveObjectsScript : MonoBehaviour
 	{
 		float _amplifyer = 1;
 		
-		// Blue armor is boosted by dividing by the armor skill; Red armor is multiplied by the
-		// fire power skill effect.
-		if(MySide == ObjSide.Blue) _amplifyer = 1/StaticServiceClass.getSkillsEffect(SkillsID.ArmorQuality);
-		if(MySide == ObjSide.Red) _amplifyer = 1*StaticServiceClass.getSkillsEffect(SkillsID.FirePower);
+		// Blue armor is boosted by multiplying by the armor skill effect; Red armor is lowered by
+		// dividing by the fire power skill effect.
+		if(MySide == ObjSide.Blue) _amplifyer = 1*StaticServiceClass.getSkillsEffect(SkillsID.ArmorQuality);
+		if(MySide == ObjSide.Red) _amplifyer = 1/StaticServiceClass.getSkillsEffect(SkillsID.FirePower);
 		
 		
 		float _resultDamage = _damage - Armor*_amplifyer;

@@ -285,8 +285,6 @@ public class CannonTurretScript : ArmedActiveObject
 		CameraScript cs=tmpGO.GetComponent<CameraScript>();
 		cs.ShakeCamera();
 		
-		MainDoScript.instance.PayMeMoneyForKill(this.gameObject);
-		
 		iWillBeDestroyed=true;
 
 		GameObject tmp = Instantiate(MainResContainer.instance.WeaponPrefabs[4], transform.position, Quaternion.identity) as GameObject;

@@ -69,8 +69,8 @@ public class MainResContainer : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Fills the technologies' and missions' texts and, where the level has an enemy AI, its waves:
-	/// level 0 gets the menu's background battle, level n mission n.
+	/// Fills the technologies' and missions' texts and, where the level has an enemy AI, its waves
+	/// and starting budget: level 0 gets the menu's background battle, level n mission n.
 	/// </summary>
 	public void LoadXmlData(int sceneNum) {
 		XmlDocument doc = new XmlDocument();
@@ -84,13 +84,8 @@ public class MainResContainer : MonoBehaviour {
 			skillsTxt.Description[i] = technologies[i].Attributes["description"].Value;
 		}
 
-		// The saved campaign may be missing or hold fewer missions than the data file.
 		XmlNodeList missions = doc.SelectNodes("/gamedata/missions/mission");
-		if (StaticClassWithVariables.sceneInfo == null || StaticClassWithVariables.sceneInfo.Length < missions.Count)
-			Array.Resize(ref StaticClassWithVariables.sceneInfo, missions.Count);
 		for (int i = 0; i < missions.Count; i++) {
-			if (StaticClassWithVariables.sceneInfo[i] == null)
-				StaticClassWithVariables.sceneInfo[i] = new SceneInfo();
 			StaticClassWithVariables.sceneInfo[i].MissionName = missions[i].Attributes["name"].Value;
 			StaticClassWithVariables.sceneInfo[i].MissionText = missions[i].Attributes["text"].Value;
 		}
@@ -104,5 +99,6 @@ public class MainResContainer : MonoBehaviour {
 				(ActiveObjType)Enum.Parse(typeof(ActiveObjType), waves[i].Attributes["target"].Value));
 		}
 		AIMainStatic.instance.currentWave = 0;
+		StaticClassWithVariables.enemyMoney = 5000;
 	}
 }

@@ -30,7 +30,9 @@ static class Levels
 		musicBox.AddComponent<MusicBoxScr>();
 
 		GameObject mainCamera = NewCamera("MainCamera", new Vector3(30, 30, 12));
-		mainCamera.AddComponent<CameraScript>();
+		CameraScript shake = mainCamera.AddComponent<CameraScript>();
+		shake.ShakeDir = new Vector3(1, 0, 1);
+		shake.maxK = 0.2f;
 		Rigidbody body = mainCamera.AddComponent<Rigidbody>();
 		body.mass = 60;
 		body.drag = 3;

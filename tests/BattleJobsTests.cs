@@ -173,14 +173,14 @@ public class BattleJobsTests
 		host.Run("tap 240 680");
 		Assert.Contains("\"500 $ : free space 2\"", host.Run("screen"));
 		host.Run("click Repair (");
-		foreach (string buy in new[] { "Reload (", "Reload (" }) {
-			host.Run("tap 240 680");
-			host.Run("screen");
-			host.Run("click " + buy);
-		}
+		host.Run("click Reload (");
+		Assert.Contains("\"350 $ : free space 0\"", host.Run("screen"));
+		host.Run("click Reload (");
 		Assert.Equal(350, StaticClassWithVariables.money);
 		Assert.Equal(3, StaticClassWithVariables.repairKeysCount);
 		Assert.Equal(3, StaticClassWithVariables.reloadsCount);
+		host.Run("tap 240 300");
+		Assert.DoesNotContain("free space", host.Run("screen"));
 
 		AllActiveObjectsScript fort = Unit("FortV2Blue");
 		fort.Health = 700;

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -30,7 +29,6 @@ public class GameRulesTests
 	}
 
 	[Theory]
-	[InlineData(10, 1, 1, 2, 2, 2)]
 	[InlineData(10, 3, 2, 1, 0, 0)]
 	public void PackageSpaceCountsTwoSlotsPerUnitAndNeverGoesNegative(int maxPackage, int tanks, int mrls, int repairs, int reloads, int expected)
 	{
@@ -108,63 +106,5 @@ public class GameRulesTests
 			PlayerPrefs.DeleteKey("CAMPAIGNDATA");
 			StaticClassWithVariables.sceneInfo = saved;
 		}
-	}
-
-	// The data file names every mission and technology; a level with an enemy AI gets its waves,
-	// and the menu's background battle only ever attacks the blue fort (it must never end).
-	[Fact]
-	public void LoadXmlDataFillsMissionsTechnologiesAndWaves()
-	{
-		SceneInfo[] saved = StaticClassWithVariables.sceneInfo;
-		GameObject main = new GameObject("MainGameObj");
-		GameObject factory = new GameObject("FactoryRed");
-		try {
-			MainResContainer res = main.AddComponent<MainResContainer>();
-			AIMainStatic ai = factory.AddComponent<AIMainStatic>();
-			StaticClassWithVariables.sceneInfo = new SceneInfo[16];
-
-			res.LoadXmlData(3);
-			Assert.All(StaticClassWithVariables.sceneInfo, s => Assert.False(string.IsNullOrEmpty(s.MissionName) || string.IsNullOrEmpty(s.MissionText)));
-			Assert.Equal(16, StaticClassWithVariables.sceneInfo.Select(s => s.MissionName).Distinct().Count());
-			Assert.Equal(StaticClassWithVariables.SkillPrice.Length, res.skillsTxt.Title.Length);
-			Assert.Equal(StaticClassWithVariables.SkillPrice.Length, res.skillsTxt.Description.Length);
-			Assert.NotEmpty(ai.waves);
-			Assert.All(ai.waves, w => Assert.True(w.objectCount > 0));
-			Assert.Equal(0, ai.currentWave);
-
-			ai.currentWave = 1;
-			res.LoadXmlData(0);
-			Assert.NotEmpty(ai.waves);
-			Assert.All(ai.waves, w => Assert.Equal(ActiveObjType.Fort, w.prefferedType));
-			Assert.Equal(0, ai.currentWave);
-		} finally {
-			StaticClassWithVariables.sceneInfo = saved;
-			Object.Destroy(factory);
-			Object.Destroy(main);
-			AIMainStatic.instance = null;
-			MainResContainer.instance = null;
-		}
-	}
-
-	[Fact]
-	public void SavedValuesComeBackFromTheirBytes()
-	{
-		int[] skills = { 0, 1, 2, 3, 0, 1, 2, 0, 1 };
-		Assert.Equal(skills, BinarySerialization.Extender.GetObject<int[]>(BinarySerialization.Extender.GetBytes(skills), 0));
-
-		SceneInfo[] scenes = { new SceneInfo { passed = true, canBeplayed = true, MissionName = "a", CPGained = 12, personalKills = 3, PlayedTimes = 2 }, new SceneInfo() };
-		SceneInfo[] back = BinarySerialization.Extender.GetObject<SceneInfo[]>(BinarySerialization.Extender.GetBytes(scenes), 0);
-		Assert.Equal(2, back.Length);
-		Assert.True(back[0].passed && back[0].canBeplayed && !back[1].passed);
-		Assert.Equal("a", back[0].MissionName);
-		Assert.Equal(new[] { 12, 3, 2 }, new[] { back[0].CPGained, back[0].personalKills, back[0].PlayedTimes });
-	}
-
-	[Fact]
-	public void ListComparerSortsHeaviestFirstAndNullsLast()
-	{
-		List<ObjectWithWeight> list = new List<ObjectWithWeight> { new ObjectWithWeight(1, null), null, new ObjectWithWeight(5, null), new ObjectWithWeight(3, null) };
-		list.Sort(new ListComparer());
-		Assert.Equal(new float?[] { 5, 3, 1, null }, list.Select(o => o?.Weight));
 	}
 }

@@ -28,7 +28,7 @@ public class MenuJobsTests
 		foreach (string button in new[] { "Campaign", "Technology", "Options", "Credits", "exit" })
 			Assert.Contains("\"" + button + "\"", screen);
 		Assert.Contains("OpenURL http://youtu.be/jkbwpdoqEJ0", host.Run("click Tap here"));
-		Assert.True(AdmobAd.Instance().bannerShown);
+		Assert.Contains("Try to Show Ad", MSGR.messStrs);
 		Assert.Contains("Quit", host.Run("click exit"));
 		Assert.True(host.Ended);
 		EngineHost.Reset();

@@ -7,9 +7,6 @@ public class AdmobAd
 
 	static AdmobAd instance;
 
-	// Whether the banner was asked to show, for a look from outside.
-	public bool bannerShown;
-
 	public static AdmobAd Instance()
 	{
 		if (instance == null) instance = new AdmobAd();
@@ -18,12 +15,12 @@ public class AdmobAd
 
 	public void EnableAd() { }
 	public void DisableAd() { }
-	public void DestroyBannerAd() { bannerShown = false; }
+	public void DestroyBannerAd() { }
 
 	public void LoadInterstitialAd(bool isTesting) { AdmobAdAgent.Later(AdmobAdAgent.InterstitialReceived); }
 	public void ShowInterstitialAd() { AdmobAdAgent.Later(AdmobAdAgent.InterstitialPresented); }
 
 	public void LoadBannerAd(BannerAdType type, AdLayout layout) { AdmobAdAgent.Later(AdmobAdAgent.BannerReceived); }
-	public void ShowBannerAd() { bannerShown = true; AdmobAdAgent.Later(AdmobAdAgent.BannerShown); }
-	public void HideBannerAd() { bannerShown = false; AdmobAdAgent.Later(AdmobAdAgent.BannerHidden); }
+	public void ShowBannerAd() { AdmobAdAgent.Later(AdmobAdAgent.BannerShown); }
+	public void HideBannerAd() { AdmobAdAgent.Later(AdmobAdAgent.BannerHidden); }
 }

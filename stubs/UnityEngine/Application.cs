@@ -18,17 +18,11 @@ namespace UnityEngine
 
 	public static class Screen
 	{
-		internal static int requestedWidth, requestedHeight;
-		internal static bool requestedFullscreen;
-
 		public static int width { get { return 480; } }
 		public static int height { get { return 800; } }
 
-		// Kept, not applied: the screen stays 480 x 800.
-		public static void SetResolution(int width, int height, bool fullscreen)
-		{
-			requestedWidth = width; requestedHeight = height; requestedFullscreen = fullscreen;
-		}
+		// Not applied: the screen stays 480 x 800.
+		public static void SetResolution(int width, int height, bool fullscreen) { }
 	}
 
 	public static class Application
@@ -133,15 +127,11 @@ namespace UnityEngine.Analytics
 {
 	public static class Analytics
 	{
-		public static List<string> Events = new List<string>();
-
-		// Records "name {key=value, ...}" and writes it to standard error.
+		// Writes "name {key=value, ...}" to standard error.
 		public static void CustomEvent(string customEventName, IDictionary<string, object> eventData)
 		{
 			string data = eventData == null ? "" : string.Join(", ", eventData.Select(p => p.Key + "=" + Convert.ToString(p.Value, CultureInfo.InvariantCulture)));
-			string line = customEventName + " {" + data + "}";
-			Events.Add(line);
-			Console.Error.WriteLine(line);
+			Console.Error.WriteLine(customEventName + " {" + data + "}");
 		}
 	}
 }

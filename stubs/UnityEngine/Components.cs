@@ -103,51 +103,6 @@ namespace UnityEngine
 		static float At(Vector3 v, int axis) { return axis == 0 ? v.x : axis == 1 ? v.y : v.z; }
 	}
 
-	public class SphereCollider : Collider
-	{
-		[SerializeField] Vector3 m_Center;
-		[SerializeField] float m_Radius = 0.5f;
-
-		public Vector3 center { get { return m_Center; } set { m_Center = value; } }
-		public float radius { get { return m_Radius; } set { m_Radius = value; } }
-
-		void WorldSphere(out Vector3 c, out float r)
-		{
-			c = transform.TransformPoint(m_Center);
-			Vector3 s = Abs(transform.lossyScale);
-			r = m_Radius * Math.Max(s.x, Math.Max(s.y, s.z));
-		}
-
-		internal override Vector3 ClosestPoint(Vector3 p)
-		{
-			Vector3 c;
-			float r;
-			WorldSphere(out c, out r);
-			Vector3 d = p - c;
-			float m = d.magnitude;
-			return m <= r ? p : c + d * (r / m);
-		}
-
-		internal override bool Raycast(Vector3 origin, Vector3 dir, float maxDistance, out float distance, out Vector3 normal)
-		{
-			Vector3 c;
-			float r;
-			WorldSphere(out c, out r);
-			distance = 0;
-			normal = -dir;
-			Vector3 oc = origin - c;
-			float b = Vector3.Dot(oc, dir), cc = Vector3.Dot(oc, oc) - r * r;
-			if (cc <= 0) return true;
-			float disc = b * b - cc;
-			if (disc < 0) return false;
-			float t = -b - (float)Math.Sqrt(disc);
-			if (t < 0 || t > maxDistance) return false;
-			distance = t;
-			normal = (origin + dir * t - c).normalized;
-			return true;
-		}
-	}
-
 	public class Rigidbody : Component
 	{
 		[SerializeField] float m_Mass = 1, m_Drag;

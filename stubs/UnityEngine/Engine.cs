@@ -51,7 +51,6 @@ namespace UnityEngine
 
 		internal static void Report(Exception e)
 		{
-			EngineHost.ScriptExceptions++;
 			Console.Error.WriteLine(e.ToString());
 		}
 
@@ -80,7 +79,7 @@ namespace UnityEngine
 		internal static Component AddComponent(GameObject go, Type type)
 		{
 			Component c = Create(go, type);
-			ApplyDefaults(c, 0);
+			ApplyDefaults(c);
 			MonoBehaviour mb = c as MonoBehaviour;
 			if (mb != null && !go.isPrefab) Register(mb);
 			return c;
@@ -120,7 +119,6 @@ namespace UnityEngine
 
 		internal static void ChangeActive(GameObject go, bool value)
 		{
-			if (go.isPrefab) { go.SetActiveFlag(value); return; }
 			if (!value)
 			{
 				List<MonoBehaviour> wasRunning = SubtreeBehaviours(go).Where(mb => mb.awoken && mb.running).ToList();
@@ -183,8 +181,8 @@ namespace UnityEngine
 			foreach (KeyValuePair<Component, Component> p in pairs)
 			{
 				foreach (FieldInfo f in SerializedFields(p.Key.GetType()))
-					f.SetValue(p.Value, CopyValue(f.GetValue(p.Key), map, 0));
-				ApplyDefaults(p.Value, 0);
+					f.SetValue(p.Value, CopyValue(f.GetValue(p.Key), map));
+				ApplyDefaults(p.Value);
 			}
 			if (!root.isPrefab)
 				foreach (KeyValuePair<Component, Component> p in pairs)
@@ -248,7 +246,7 @@ namespace UnityEngine
 				&& t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null;
 		}
 
-		static object CopyValue(object v, Dictionary<Object, Object> map, int depth)
+		static object CopyValue(object v, Dictionary<Object, Object> map)
 		{
 			if (v == null) return null;
 			Object o = v as Object;
@@ -258,21 +256,20 @@ namespace UnityEngine
 			{
 				Array src = (Array)v;
 				Array dst = Array.CreateInstance(t.GetElementType(), src.Length);
-				for (int i = 0; i < src.Length; i++) dst.SetValue(CopyValue(src.GetValue(i), map, depth), i);
+				for (int i = 0; i < src.Length; i++) dst.SetValue(CopyValue(src.GetValue(i), map), i);
 				return dst;
 			}
 			if (IsList(t))
 			{
 				IList src = (IList)v;
 				IList dst = (IList)Activator.CreateInstance(t);
-				foreach (object e in src) dst.Add(CopyValue(e, map, depth));
+				foreach (object e in src) dst.Add(CopyValue(e, map));
 				return dst;
 			}
 			if (IsSerializableClass(t))
 			{
-				if (depth > 7) return null;
 				object copy = Activator.CreateInstance(t, true);
-				foreach (FieldInfo f in SerializedFields(t)) f.SetValue(copy, CopyValue(f.GetValue(v), map, depth + 1));
+				foreach (FieldInfo f in SerializedFields(t)) f.SetValue(copy, CopyValue(f.GetValue(v), map));
 				return copy;
 			}
 			return v;
@@ -280,7 +277,7 @@ namespace UnityEngine
 
 		// What the serializer gives a null field: a new instance of a serializable class, an empty array
 		// or list, an empty string; engine object references stay null.
-		static void ApplyDefaults(object obj, int depth)
+		static void ApplyDefaults(object obj)
 		{
 			foreach (FieldInfo f in SerializedFields(obj.GetType()))
 			{
@@ -290,10 +287,10 @@ namespace UnityEngine
 				if (t == typeof(string)) v = "";
 				else if (t.IsArray) v = Array.CreateInstance(t.GetElementType(), 0);
 				else if (IsList(t)) v = Activator.CreateInstance(t);
-				else if (IsSerializableClass(t) && depth < 7)
+				else if (IsSerializableClass(t))
 				{
 					v = Activator.CreateInstance(t, true);
-					ApplyDefaults(v, depth + 1);
+					ApplyDefaults(v);
 				}
 				if (v != null) f.SetValue(obj, v);
 			}
@@ -391,17 +388,12 @@ namespace UnityEngine
 
 			foreach (MonoBehaviour mb in behaviours.ToArray())
 				if (mb.awoken && !mb.started && mb.running) { mb.started = true; Call(mb, "Start"); }
+			// A press or release reaches the buttons before Update; the drawing pass after LateUpdate takes no click.
+			if (Input.frameMouseDown || Input.frameMouseUp) GuiPass(true);
 			Pass("Update");
 			ResumeCoroutines();
 			Pass("LateUpdate");
-			GUI.BeginFrame();
-			foreach (MonoBehaviour mb in behaviours.ToArray())
-				if (mb.started && mb.running && FindMethod(mb.GetType(), "OnGUI") != null)
-				{
-					GUI.BeginScript(mb);
-					Call(mb, "OnGUI");
-				}
-			GUI.EndFrame();
+			GuiPass(false);
 			foreach (GameObject go in objects.ToArray())
 				if (!go.destroyed && go.activeInHierarchy)
 					foreach (Component c in go.components)
@@ -410,6 +402,18 @@ namespace UnityEngine
 			behaviours.RemoveAll(mb => mb.destroyed);
 			if (pendingLevel >= 0) LoadLevelNow();
 			Input.EndFrame();
+		}
+
+		static void GuiPass(bool mouseEvent)
+		{
+			GUI.BeginFrame(mouseEvent);
+			foreach (MonoBehaviour mb in behaviours.ToArray())
+				if (mb.started && mb.running && FindMethod(mb.GetType(), "OnGUI") != null)
+				{
+					GUI.BeginScript(mb);
+					Call(mb, "OnGUI");
+				}
+			GUI.EndFrame();
 		}
 
 		static void Pass(string message)

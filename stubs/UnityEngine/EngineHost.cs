@@ -23,7 +23,6 @@ namespace UnityEngine
 		// "Tab", "Space", "G", "A", "0".."6": down during the next frame only.
 		public static void PressKey(string name) { Input.PressKey(name); }
 		public static void Scroll(float steps) { Input.Scroll(steps); }
-		public static List<Touch> Touches = new List<Touch>();
 
 		public class GuiControl { public string Kind; public Rect Rect; public string Text; }
 		public static List<GuiControl> DrawnControls = new List<GuiControl>();
@@ -33,7 +32,6 @@ namespace UnityEngine
 
 		public static List<string> OpenedUrls = new List<string>();
 		public static bool QuitRequested;
-		public static int ScriptExceptions;
 
 		public static void UsePrefsFile(string path) { PlayerPrefs.Load(path); }
 
@@ -47,13 +45,10 @@ namespace UnityEngine
 			Application.loadedLevel = 0;
 			Application.targetFrameRate = -1;
 			Input.Reset();
-			Touches.Clear();
 			GUI.Reset();
 			DrawnControls.Clear();
 			OpenedUrls.Clear();
 			QuitRequested = false;
-			ScriptExceptions = 0;
-			UnityEngine.Analytics.Analytics.Events.Clear();
 			PlayerPrefs.Load(null);
 			Random.generator = new System.Random(Random.Seed);
 		}

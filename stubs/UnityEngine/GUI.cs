@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (a plain one, for this project's console host): immediate-mode GUI that
-// draws nothing but records each control (EngineHost.DrawnControls); a Button fires only for a click that began on it.
+// draws nothing but records each control (EngineHost.DrawnControls); a Button fires only for a click that began on it,
+// in the pass that runs before Update on a press or release frame.
 using System;
 using System.Collections.Generic;
 
@@ -135,11 +136,11 @@ namespace UnityEngine
 			return false;
 		}
 
-		internal static void BeginFrame()
+		internal static void BeginFrame(bool mouseEvent)
 		{
 			EngineHost.DrawnControls.Clear();
-			mouseDown = Input.frameMouseDown;
-			mouseUp = Input.frameMouseUp;
+			mouseDown = mouseEvent && Input.frameMouseDown;
+			mouseUp = mouseEvent && Input.frameMouseUp;
 			clickTaken = false;
 			if (mouseDown) pressed.Clear();
 			Vector3 m = Input.mousePosition;

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (a plain one, for this project's console host): input as the host sets it
-// through EngineHost (mouse, keys, wheel, touches); the pressed-this-frame flags last one frame.
+// through EngineHost (mouse, keys, wheel; no touches); the pressed-this-frame flags last one frame.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -9,8 +9,6 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public Touch(Vector2 position, Vector2 deltaPosition, TouchPhase phase) { this.position = position; this.deltaPosition = deltaPosition; this.phase = phase; }
-
 		public Vector2 position { get; }
 		public Vector2 deltaPosition { get; }
 		public TouchPhase phase { get; }
@@ -32,8 +30,9 @@ namespace UnityEngine
 		public static bool GetKeyDown(string name) { return keys.Contains(name); }
 		public static bool anyKeyDown { get { return keys.Count > 0 || down; } }
 		public static float GetAxis(string axisName) { return axisName == "Mouse ScrollWheel" ? scroll : 0; }
-		public static int touchCount { get { return EngineHost.Touches.Count; } }
-		public static Touch GetTouch(int index) { return EngineHost.Touches[index]; }
+		// The host has no touch screen.
+		public static int touchCount { get { return 0; } }
+		public static Touch GetTouch(int index) { throw new System.ArgumentOutOfRangeException("index"); }
 
 		// The rest of this frame sees no presses, releases, keys or wheel.
 		public static void ResetInputAxes()

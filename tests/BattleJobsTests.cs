@@ -99,6 +99,12 @@ public class BattleJobsTests
 		host.Run("click Hold fire");
 		Assert.Null(tank.FireAim);
 		Assert.DoesNotContain("Hold fire", host.Run("screen"));
+
+		// With no aim the turret turns back to the centre, from the left as from the right.
+		Transform turret = tank.transform.Find("Corpus_001").Find("Tower_001");
+		turret.localRotation = Quaternion.Euler(0, -30, 0);
+		host.Run("wait 1");
+		Assert.True(turret.localRotation.eulerAngles.y < 5 || turret.localRotation.eulerAngles.y > 355);
 	}
 
 	[Fact]
@@ -164,6 +170,13 @@ public class BattleJobsTests
 		host.Run("key G");
 		host.Run("wait 5");
 		Assert.InRange(Flat(unit.transform.position, GameObject.Find("MainBattleTank").transform.position), 10, 14);
+
+		// Where the way out leads off the ground (x below -5), the unit stays.
+		unit.transform.position = new Vector3(-2, 0.34f, 12);
+		GameObject.Find("MainBattleTank").transform.position = new Vector3(2, 0.34f, 12);
+		unit.MoveAim = unit.mainMoveAim = null;
+		unit.GetOut();
+		Assert.Null(unit.MoveAim);
 	}
 
 	[Fact]

@@ -170,6 +170,7 @@ public class MenuJobsTests
 		TestGame.TapControl(host, "Toggle", 1);
 		host.Run("click back");
 		host.Run("key Tab");
+		Assert.True(PlayerPrefs.HasKey("CAMPAIGNDATA"));
 		host.Run("quit");
 
 		host = TestGame.Start(prefs);

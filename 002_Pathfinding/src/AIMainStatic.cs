@@ -15,7 +15,7 @@ public class AIMainStatic : MonoBehaviour {
 	/// Starting above deltaTimeBetweenWaves makes the first wave order on the first Update.
 	/// </summary>
 	private float timerBetweenWaves = 120.0f;
-	public int currentWave = -1;
+	public int currentWave = 0;
 	public float buildingTime = 5.0f;
 	
 	public void Awake(){ 
@@ -44,7 +44,7 @@ public class AIMainStatic : MonoBehaviour {
         if (timerBetweenWaves > deltaTimeBetweenWaves)    
         {
             timerBetweenWaves = 0;
-            factoryRedScript.SetBuildingTime(buildingTime);
+            if (factoryRedScript != null) factoryRedScript.SetBuildingTime(buildingTime);
             OrderToProduceNextWave();
 		}
 		
@@ -63,8 +63,7 @@ public class AIMainStatic : MonoBehaviour {
 		if(waves == null)
 			return;
 			
-		// currentWave must already index a valid wave here; it starts at -1 and this method does
-		// not advance it.
+		// currentWave starts at the first wave; this method does not advance it.
 		int numTanks = waves[currentWave].objectCount;
 
 		nowProducingTanks = true;

@@ -148,10 +148,11 @@ public class AcademyScript : MonoBehaviour
 			//otstup
 			Rect r=new Rect(x * 0.05f,y * 0.08f, x * 0.9f,y * 0.5f);
 			if (phase==14)r=new Rect(x * 0.05f,y * 0.08f, x * 0.9f,y * 0.8f);
-			// LabelStyle is shared with the hint below, which turns it cyan italic. Colour and
-			// style must therefore be set again before each message.
+			// LabelStyle is shared with the hint below, which turns it cyan italic at the button
+			// font size. Colour, style and size must therefore be set again before each message.
 			LabelStyle.normal.textColor=Color.white;
 			LabelStyle.fontStyle=FontStyle.Normal;
+			LabelStyle.fontSize=MainInterfaceScript.instance.GuiSmallPanel.fontSize;
 			
 		
 			// Padding is 3% of the screen on each side, so text keeps the same margin on every

@@ -20,7 +20,7 @@ public class Cannon : Weapon {
 		// WeaponPrefabs indices fixed: 0 muzzle effect, 1 shell, 2 hit effect.
 		Quaternion newAngle = Quaternion.LookRotation( rayPoint.direction );
 		GameObject tempPr=Instantiate(MainResContainer.instance.WeaponPrefabs[0],rayPoint.GetPoint(1.5f),newAngle) as GameObject;
-		transform.parent=shooter.transform;
+		tempPr.transform.parent=shooter.transform;
 		Destroy(tempPr,4);
 		// Shell rotated 90 degrees about X so its local up, which it flies along, matches the ray.
 		GameObject tempPrB=Instantiate(MainResContainer.instance.WeaponPrefabs[1],rayPoint.GetPoint(1.0f),newAngle*Quaternion.Euler(90,0,0)) as GameObject;

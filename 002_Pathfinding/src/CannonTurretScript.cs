@@ -131,11 +131,11 @@ public class CannonTurretScript : ArmedActiveObject
 			return;
 		}
 	
-		Quaternion qntTmp = Quaternion.AngleAxis(angle,Vector3.forward);
+		Quaternion qntTmp = Quaternion.AngleAxis(-angle,Vector3.right);
 		qntTmp*=Cannon.transform.localRotation;
-		float tmpAngle=qntTmp.eulerAngles.y; 
+		float tmpAngle=qntTmp.eulerAngles.x; 
 		tmpAngle=tmpAngle>180?tmpAngle-360:tmpAngle;
-		if(tmpAngle>-20&&tmpAngle<30)
+		if(tmpAngle>-30&&tmpAngle<20)
 		{
 			Cannon.transform.Rotate(Vector3.right * angle * -1);
 		}
@@ -256,7 +256,7 @@ public class CannonTurretScript : ArmedActiveObject
 		
 		// Only a registered active object within RangeOfFire counts; the out value is set even for
 		// a same-side object, but true comes only for another side.
-		if(StaticClassWithVariables.AllActiveObjects.ContainsKey(tmpGameObject))
+		if(tmpGameObject!=null && StaticClassWithVariables.AllActiveObjects.ContainsKey(tmpGameObject))
 		if(MyWeapon.RangeOfFire>tmpLenght)
 		{
 			returnedGameObjectToFire=tmpGameObject;

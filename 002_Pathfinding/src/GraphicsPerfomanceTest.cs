@@ -35,7 +35,7 @@ public class GraphicsPerfomanceTest : MonoBehaviour {
 		if(Time.deltaTime > 0.0f){
 			// Moves 2% of the way toward this frame's rate each frame, e.g. from 20 at 40 fps
 			// gives 20.4.
-			calculatedFps = Mathf.Lerp(calculatedFps,1.0f/Time.deltaTime, 0.02f);
+			calculatedFps = Mathf.Lerp(calculatedFps,1.0f/Time.unscaledDeltaTime, 0.02f);
 		}
 		leftObj.transform.Rotate(new Vector3(0f,0f,50f*Time.deltaTime));
 		rightObj.transform.Rotate(new Vector3(0f,0f,-50f*Time.deltaTime));		

@@ -8,7 +8,7 @@ using System.Collections;
 public class MainDoScript : MonoBehaviour {
 	public static MainDoScript instance;
 	
-	Winner winner;
+	Winner winner=Winner.noone;
 
 	public Winner GetWinner(){
 		return winner;
@@ -135,7 +135,7 @@ public class MainDoScript : MonoBehaviour {
 	{
 		// Repeat calls and calls before the match starts are ignored, so stats and analytics are
 		// recorded once.
-		if(StaticClassWithVariables.gameState==GameState.ended||StaticClassWithVariables.gameState==GameState.notStartedYet)
+		if(StaticClassWithVariables.gameState==GameState.ended||StaticClassWithVariables.gameState==GameState.notStartedYet||winner!=Winner.noone)
 			return;
 		
 		// The statistics are copied now, so kills in the delay that follows are not added to the
@@ -152,8 +152,7 @@ public class MainDoScript : MonoBehaviour {
 	
 	/// <summary>
 	/// Messages get 4 seconds before the state becomes ended, then the game freezes 4 seconds
-	/// later; EndGame calls made in that window will record again, because the state is not yet
-	/// ended.
+	/// later; EndGame calls made in that window are ignored, because the winner is already set.
 	/// </summary>
 	IEnumerator PauseBeforeEndGameDialogShowed(){
 		//show messages and through them

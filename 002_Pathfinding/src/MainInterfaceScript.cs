@@ -60,8 +60,8 @@ public class MainInterfaceScript : MonoBehaviour
 	private GUIStyle tmpStyle=new GUIStyle();
 	
 	
-	int W=Screen.width;
-	int H=Screen.height;
+	int W;
+	int H;
 	
 	
 	public static MainInterfaceScript instance;
@@ -343,6 +343,8 @@ public class MainInterfaceScript : MonoBehaviour
 		// Style setup uses GUI.skin, which can only be read inside OnGUI, so it is done on the
 		// first OnGUI call instead of in Start.
 		if(!IsGUIInitialized)InitializeGUI();
+		W=Screen.width;
+		H=Screen.height;
 		
 		
 		

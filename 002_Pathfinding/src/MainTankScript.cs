@@ -293,7 +293,7 @@ public class MainTankScript : ArmedActiveObject {
 			// 5 degrees it is left alone.
 			Angle = Angle > 180.0f ? Angle - 360 : Angle;
 			if (Angle > 5.0f) TurretRotate(-1f*Angle);
-			if (Angle < -5.0f) TurretRotate(Angle);
+			if (Angle < -5.0f) TurretRotate(-1f*Angle);
 
 			float AngleUpDown;
 			AngleUpDown = Cannon.transform.localRotation.eulerAngles.z;

@@ -96,14 +96,16 @@ public class Rocket : MonoBehaviour {
 		if(objs.Length<=0) return ;
 		foreach(Collider t in objs)
 		{
-			// Guards against one object owning several colliders in the sphere.
-			if(objsHitted.Contains(t.gameObject)) continue;
-			objsHitted.Add(t.gameObject);
-			if(StaticClassWithVariables.AllActiveObjects.ContainsKey(t.transform.gameObject))//если он в списке активных объектов то ему урон
+			// Guards against one object owning several colliders in the sphere; as for the direct
+			// hit, a collider counts for its root object.
+			GameObject tempObj=t.transform.root.gameObject;
+			if(objsHitted.Contains(tempObj)) continue;
+			objsHitted.Add(tempObj);
+			if(StaticClassWithVariables.AllActiveObjects.ContainsKey(tempObj))//если он в списке активных объектов то ему урон
 			{	
-				if(mySide==StaticClassWithVariables.AllActiveObjects[t.gameObject].MySide)continue;//если это свои не трогаем
+				if(mySide==StaticClassWithVariables.AllActiveObjects[tempObj].MySide)continue;//если это свои не трогаем
 				if(wScript!=null)wScript.SendMessage("SetCurrentFireTimerToZero"); //в оружии будет стоять лиз что очаг не мертв и нужно удерживать огонь
-				StaticClassWithVariables.AllActiveObjects[t.gameObject].getDamage(Random.Range(Damage/2,Damage)); 
+				StaticClassWithVariables.AllActiveObjects[tempObj].getDamage(Random.Range(Damage/2,Damage)); 
 			}	
 		}
 		Destroy(tempPr,2);

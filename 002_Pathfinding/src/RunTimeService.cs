@@ -130,7 +130,7 @@ public class RunTimeService : MonoBehaviour {
 			Healing();
 		}
 
-		if(Input.GetKeyDown(KeyCode.Tab)) PlayerPrefs.DeleteKey("CAMPAIGNDATA");
+		if(StaticClassWithVariables.debugflag && Input.GetKeyDown(KeyCode.Tab)) PlayerPrefs.DeleteKey("CAMPAIGNDATA");
 
 		tipTimer -= Time.deltaTime;
 	}

@@ -33,8 +33,9 @@ public static class StaticServiceClass {
             y = randDist * Mathf.Cos(randAngle) + position.z;
             checkPoint = new Vector3(x, position.y + 4, y);
             hits = Physics.RaycastAll(checkPoint, -Vector3.up, 20);
-            // Assumes the downward ray hit something; an empty hits array throws here. RaycastAll
+            // A sample where the downward ray hits nothing (off the ground) is skipped. RaycastAll
             // gives no ordering, so hits[0] is not guaranteed to be the nearest or the terrain.
+            if (hits.Length == 0) continue;
             terrainPoint = hits[0].point;
             normal = hits[0].normal;
             // Sweeps a capsule of radius*2 down from 10 to 20 units above the point; any collider
@@ -68,6 +69,8 @@ public static class StaticServiceClass {
     public static Vector3 checkingFreeSpaceOneShot(Vector3 position, float radius) {
         Vector3 checkPoint = new Vector3(position.x, position.y + 4, position.z);
         RaycastHit[] hits = Physics.RaycastAll(checkPoint, -Vector3.up, 20);
+        if (hits.Length == 0)
+            return Vector3.zero;
         Vector3 terrainPoint = hits[0].point;
         Vector3 normal = hits[0].normal;
         //check recast point
@@ -90,9 +93,8 @@ public static class StaticServiceClass {
 			new Vector3(1.2f, 0, -0.7f),
 			new Vector3(-1.2f, 0, -0.7f)
 		};
-        // -999 stays if no corner ray hits MainTerrain, which would push the result about 999
-        // units down.
-        float maxHeight = -999;
+        // The point is raised to the highest of its own and the corners' ground heights.
+        float maxHeight = terrainPoint.y;
         for (int i = 0; i < 4; i++) {
             hits = Physics.RaycastAll(terrainPoint + Vector3.up * 4 + checkVector[i], -Vector3.up, 20);
             foreach (RaycastHit rHit in hits) {
@@ -101,10 +103,7 @@ public static class StaticServiceClass {
                 }
             }
         }
-        // Adds the highest corner height to the full terrain point, so the result is
-        // terrainPoint.y + maxHeight, not the corner height itself; with terrainPoint.y 5 and
-        // maxHeight 5 the result is at y 10.
-        return terrainPoint + Vector3.up * maxHeight;
+        return new Vector3(terrainPoint.x, maxHeight, terrainPoint.z);
     }
 
     /// <summary>
@@ -156,7 +155,7 @@ public static class StaticServiceClass {
                 return true;
             }
         }
-        return true;
+        return false;
     }
 
     public static string IntToBin(int number) {

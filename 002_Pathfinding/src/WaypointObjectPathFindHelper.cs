@@ -31,6 +31,10 @@ public class ListComparer: IComparer<ObjectWithWeight>
 	   if ((_x == null) && (_y != null))
 
 		return 1;
+
+	   if ((_x == null) && (_y == null))
+
+		return 0;
 		
 		if(_x.Weight > _y.Weight)
 			return -1;

@@ -57,11 +57,21 @@ public class Security
         for (int i = 0; i < assemblies.Length; i++)
         {
             var assembly = assemblies[i];
-            var types = assembly.GetTypes();
+            Type[] types;
+            try
+            {
+                types = assembly.GetTypes();
+            }
+            catch (ReflectionTypeLoadException e)
+            {
+                // The types that did load are still scanned; those that failed are null here.
+                types = e.Types;
+            }
 
             for (int index = 0; index < types.Length; index++)
             {
                 var type = types[index];
+                if (type == null) continue;
                 // Both the name fragment and the field name come from the decoder, so Resolver
                 // must be assigned before Init runs.
                 if (type.Name.Contains(Resolver(192)))
@@ -118,8 +128,8 @@ public struct SEnum<T> where T : struct
     {
         get
         {
-            // The shared union is static, so reads and writes from several threads at once can
-            // overwrite each other's decoded bits.
+            // The shared union is static per thread, so threads do not overwrite each other's
+            // decoded bits.
             SharedStore.Union.AsUInt = KS ^ K;
             int valueEncrypted = SharedStore.Union.AsInt;
 
@@ -347,10 +357,10 @@ public struct SInt : IComparable<SInt>
     public int CompareTo(SInt other)
     {
         // Differences of exactly 0 or 1 are returned as they are; all other values are clamped to
-        // 1 or -1.
-        int result = Value - other.Value;
+        // 1 or -1. The difference is taken in long, so it cannot overflow.
+        long result = (long)Value - other.Value;
         if (result > 1) return 1;
-        if (result > -1) return result;
+        if (result > -1) return (int)result;
         return -1;
     }
 

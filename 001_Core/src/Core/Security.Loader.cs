@@ -53,11 +53,12 @@ namespace Delegates
 namespace Shared
 {
     /// <summary>
-    /// A single static union shared by every secure type. Each read or write goes through it, so
-    /// callers on different threads can interfere.
+    /// A static union shared by every secure type, one per thread. Each read or write goes through
+    /// it, so callers on different threads do not interfere.
     /// </summary>
     internal static class SharedStore
     {
+        [ThreadStatic]
         public static ValueUnion Union;
     }
 }

@@ -98,7 +98,6 @@ public class MainResContainer : MonoBehaviour {
 			AIMainStatic.instance.waves[i] = new WaveType(int.Parse(waves[i].Attributes["count"].Value),
 				(ActiveObjType)Enum.Parse(typeof(ActiveObjType), waves[i].Attributes["target"].Value));
 		}
-		AIMainStatic.instance.currentWave = 0;
 		StaticClassWithVariables.enemyMoney = 5000;
 	}
 }

@@ -92,7 +92,7 @@ public class Security
     static Security()
     {
         // The type is registered before Rng is created.
-        TypeRegistry.bu(typeof(Security));
+        TypeRegistry.Register(typeof(Security));
         Rng = new Random();
     }
 }
@@ -131,21 +131,21 @@ public struct SEnum<T> where T : struct
             // The shared union is static per thread, so threads do not overwrite each other's
             // decoded bits.
             SharedStore.Union.AsUInt = KS ^ K;
-            int valueEncrypted = SharedStore.Union.AsInt;
+            int firstDecode = SharedStore.Union.AsInt;
 
             SharedStore.Union.AsUInt = HS ^ H;
-            int valueEncrypted2 = SharedStore.Union.AsInt;
+            int secondDecode = SharedStore.Union.AsInt;
 
             // A copy that was changed without its key decodes to a different int, and that
             // mismatch is treated as tampering.
-            if (valueEncrypted2 == valueEncrypted)
+            if (secondDecode == firstDecode)
             {
                 // The union still holds the second decode, which equals the first one here.
                 return (T)(object)SharedStore.Union.AsInt;
             }
 
             Security.RaiseCheaterDetected();
-            throw new Exception(ResourceLoader.cd(233));
+            throw new Exception(ResourceLoader.GetString(233));
         }
         set
         {
@@ -213,14 +213,14 @@ public struct SFloat : IComparable<SFloat>
         get
         {
             SharedStore.Union.AsUInt = KS ^ K;
-            float valueEncrypted = SharedStore.Union.AsFloat;
+            float firstDecode = SharedStore.Union.AsFloat;
 
             SharedStore.Union.AsUInt = HS ^ H;
-            float valueEncrypted2 = SharedStore.Union.AsFloat;
+            float secondDecode = SharedStore.Union.AsFloat;
 
             // The two decodes are compared as floats with a float.Epsilon tolerance, not bit for
             // bit.
-            if (Math.Abs(valueEncrypted2 - valueEncrypted) > float.Epsilon)
+            if (Math.Abs(secondDecode - firstDecode) > float.Epsilon)
             {
                 Security.RaiseCheaterDetected();
                 // The Decoder delegate must be assigned before the first read; otherwise this
@@ -282,7 +282,7 @@ public struct SFloat : IComparable<SFloat>
 
     static SFloat()
     {
-        TypeRegistry.bu(typeof(SFloat));
+        TypeRegistry.Register(typeof(SFloat));
     }
 }
 
@@ -320,12 +320,12 @@ public struct SInt : IComparable<SInt>
             // The pairing here must match the setter. Mixing up H and K would make every read fail
             // the check.
             SharedStore.Union.AsUInt = KS ^ H;
-            int valueEncrypted = SharedStore.Union.AsInt;
+            int firstDecode = SharedStore.Union.AsInt;
 
             SharedStore.Union.AsUInt = HS ^ K;
-            int valueEncrypted2 = SharedStore.Union.AsInt;
+            int secondDecode = SharedStore.Union.AsInt;
 
-            if (valueEncrypted2 != valueEncrypted)
+            if (secondDecode != firstDecode)
             {
                 Security.RaiseCheaterDetected();
                 throw new Exception(Decoder(258));
@@ -376,6 +376,6 @@ public struct SInt : IComparable<SInt>
 
     static SInt()
     {
-        TypeRegistry.bu(typeof(SInt));
+        TypeRegistry.Register(typeof(SInt));
     }
 }

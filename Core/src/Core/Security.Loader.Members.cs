@@ -5,7 +5,7 @@ namespace Resources
 {
     internal sealed partial class ResourceLoader
     {
-        internal static string cd(int i)
+        internal static string GetString(int i)
         {
             throw new NotSupportedException(Crypto.Decompressor.NotDecoded);
         }
@@ -13,7 +13,7 @@ namespace Resources
 
     internal sealed partial class AesCipher
     {
-        private void cg()
+        private void DisposeCipher()
         {
             ((IDisposable)this.cipherInstance).Dispose();
         }
@@ -24,7 +24,7 @@ namespace Crypto
 {
     internal sealed partial class DesCipher
     {
-        private void cj()
+        private void DisposeCipher()
         {
             ((IDisposable)this.cipherInstance).Dispose();
         }
@@ -34,14 +34,14 @@ namespace Crypto
     {
         internal const string NotDecoded = "The hidden strings are not decoded.";
 
-        internal static byte[] ck(byte[] array)
+        internal static byte[] Inflate(byte[] array)
         {
             throw new NotSupportedException(NotDecoded);
         }
 
         internal sealed partial class InputBuffer
         {
-            public void fh(byte[] array, int offset, int count)
+            public void SetInput(byte[] array, int offset, int count)
             {
                 throw new NotSupportedException(NotDecoded);
             }
@@ -49,7 +49,7 @@ namespace Crypto
 
         internal sealed partial class HuffmanTree
         {
-            private void ds(byte[] codeLengths)
+            private void BuildTree(byte[] codeLengths)
             {
                 throw new NotSupportedException(NotDecoded);
             }

@@ -91,7 +91,7 @@ namespace Resources
                 array = new byte[num];
                 // A single Read may return fewer bytes than requested; its result is not checked.
                 manifestResourceStream.Read(array, 0, num);
-                ResourceLoader.data = Decompressor.ck(array);
+                ResourceLoader.data = Decompressor.Inflate(array);
                 array = null;
                 manifestResourceStream.Close();
             }
@@ -136,7 +136,7 @@ namespace Resources
 
         public void Dispose()
         {
-            this.cg();
+            this.DisposeCipher();
         }
 
         private readonly Type cipherType;
@@ -161,7 +161,7 @@ namespace Crypto
 
         public void Dispose()
         {
-            this.cj();
+            this.DisposeCipher();
         }
 
         private readonly Type cipherType;
@@ -182,7 +182,7 @@ namespace Crypto
                 // Decoding starts in mode 2, and the whole input array is handed to the bit reader
                 // at once.
                 this.mode = 2;
-                this.input.fh(array, 0, array.Length);
+                this.input.SetInput(array, 0, array.Length);
             }
 
             private static readonly int[] lengthBase;
@@ -286,7 +286,7 @@ namespace Crypto
 
             public HuffmanTree(byte[] codeLengths)
             {
-                this.ds(codeLengths);
+                this.BuildTree(codeLengths);
             }
 
             private short[] tree;

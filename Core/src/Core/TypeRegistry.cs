@@ -9,15 +9,15 @@ namespace Core
     internal static class TypeRegistry
     {
         /// <summary>
-        /// Assigns ResourceLoader.cd to every static StringDecoder field of the given type.
+        /// Assigns ResourceLoader.GetString to every static StringDecoder field of the given type.
         /// </summary>
-        internal static void bu(Type type)
+        internal static void Register(Type type)
         {
             foreach (FieldInfo field in type.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static))
             {
                 if (field.FieldType == typeof(StringDecoder))
                 {
-                    field.SetValue(null, new StringDecoder(ResourceLoader.cd));
+                    field.SetValue(null, new StringDecoder(ResourceLoader.GetString));
                 }
             }
         }

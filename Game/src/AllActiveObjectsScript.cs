@@ -149,7 +149,7 @@ public class AllActiveObjectsScript : MonoBehaviour
 
 		GameObject HoleOrFire 
 			= (GameObject)GameObject.Instantiate(build_fire,
-		                                     pos+Vector3.up*0.05f, rot*Quaternion.Euler(180f,0,0)) as GameObject;
+		                                     pos+Vector3.up*0.05f, rot*Quaternion.Euler(180f,0,0));
 
 		HoleOrFire.transform.Rotate(new Vector3(0,0,r));
 		HoleOrFire.transform.localScale *= k;
@@ -284,7 +284,7 @@ public class AllActiveObjectsScript : MonoBehaviour
 		
 		// Blue armor is boosted by multiplying by the armor skill effect; Red armor is lowered by
 		// dividing by the fire power skill effect.
-		if(MySide == ObjSide.Blue) _amplifyer = 1*StaticServiceClass.getSkillsEffect(SkillsID.ArmorQuality);
+		if(MySide == ObjSide.Blue) _amplifyer = StaticServiceClass.getSkillsEffect(SkillsID.ArmorQuality);
 		if(MySide == ObjSide.Red) _amplifyer = 1/StaticServiceClass.getSkillsEffect(SkillsID.FirePower);
 		
 		

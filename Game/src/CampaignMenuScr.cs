@@ -39,10 +39,10 @@ public class CampaignMenuScr : MainMenuObjectScr {
         // edge is flipped here. Dropping this puts the map at the wrong height.
         cameraPixelRect.y = H - cameraPixelRect.top - cameraPixelRect.height;
         interface1Camera = GameObject.Find("Interface1Camera").camera;//get camera reference
-        interface1Camera.camera.pixelRect = cameraPixelRect;//change camera pixel area
+        interface1Camera.pixelRect = cameraPixelRect;//change camera pixel area
         // The camera is disabled so it never draws on its own. OnGUI renders it by hand on
         // Repaint, which keeps the map inside the panel.
-        interface1Camera.camera.enabled = false;
+        interface1Camera.enabled = false;
         // Saved so GoBackToMainMenu can put the interface camera back where the main menu had it.
         intCamSavedPosition = interface1Camera.transform.localPosition;//save interface's camera last position
         interface1Camera.transform.localPosition = new Vector3(-32.5F, -51.25f, -35.48f);
@@ -97,8 +97,8 @@ public class CampaignMenuScr : MainMenuObjectScr {
         //use old skins
         but.Initialization(GuiButtonSmallStyle, GuiBigPanel, GuiSmallPanel,emptyButtonGUIStyle);
         //change pixel area to full screen
-        interface1Camera.camera.pixelRect = new Rect(0, 0, Screen.width, Screen.height);
-        interface1Camera.camera.enabled = true;
+        interface1Camera.pixelRect = new Rect(0, 0, Screen.width, Screen.height);
+        interface1Camera.enabled = true;
         interface1Camera.transform.position = intCamSavedPosition;//return back saved position of interface camera to return scene vier
         Destroy(campaignGo);//remove scene with camera
         Destroy(gameObject);//remove this object

@@ -6,11 +6,9 @@ public class CampaignWayScr : MonoBehaviour {
 	
 	void Start () {
 		
-		string astr;
 		// Objects must be named "Way" plus a number, e.g. "Way3" gives 3; other names make the
 		// conversion throw.
-		astr = transform.name.Replace("Way","");
-		nextSceneNum = System.Convert.ToInt32(astr);
+		nextSceneNum = System.Convert.ToInt32(transform.name.Replace("Way",""));
 		
 		ChangeMyMaterial();
 	

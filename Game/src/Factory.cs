@@ -103,7 +103,7 @@ public class Factory : AllActiveObjectsScript
 			
 			// A zero vector means no free spot was found; a real spot at the world origin would be
 			// treated the same.
-			Vector3 tmppos=StaticServiceClass.checkingFreeSpace(transform.FindChild("factorypullpoint").transform.position,1);
+			Vector3 tmppos=StaticServiceClass.checkingFreeSpace(transform.FindChild("factorypullpoint").position,1);
 			if (tmppos==Vector3.zero)
 			{
 				return false;

@@ -92,7 +92,7 @@ public class MainInterfaceScript : MonoBehaviour
 		else
 			waterMark.renderer.enabled=true;
 		
-		MessageGstyleLeft.fontSize=(int)(Screen.height*0.032894737f*1.0f);
+		MessageGstyleLeft.fontSize=(int)(Screen.height*0.032894737f);
 		
 		//Camera
 		MainCam=GameObject.Find("MainCamera").camera;
@@ -112,7 +112,7 @@ public class MainInterfaceScript : MonoBehaviour
 		mainTankScriptComponent =	GameObject.Find("MainBattleTank").GetComponent<MainTankScript>();
 		
 		if(interface1Camera.camera!=null)				
-			interface1Camera.camera.orthographicSize=MainCam.orthographicSize;
+			interface1Camera.orthographicSize=MainCam.orthographicSize;
 		
 		
 		if(StaticClassWithVariables.gameState==GameState.menu){
@@ -243,9 +243,7 @@ public class MainInterfaceScript : MonoBehaviour
 		
 		//Select Friendly Vehicle menu
 		
-		Vector2 point = (Vector2)Input.mousePosition;
-		
-		Ray theRay=instance.MainCam.ScreenPointToRay(point);
+		Ray theRay=instance.MainCam.ScreenPointToRay(Input.mousePosition);
 		
 		
 		RaycastHit[] hits=Physics.RaycastAll(theRay,100);
@@ -277,7 +275,7 @@ public class MainInterfaceScript : MonoBehaviour
 		// size so overlay items stay aligned with the world.
 		Camera.main.orthographicSize=Mathf.Clamp(Camera.main.orthographicSize, 10, 14);
 		
-		interface1Camera.camera.orthographicSize=Camera.main.orthographicSize;
+		interface1Camera.orthographicSize=Camera.main.orthographicSize;
 	}
 	
 	public Vector3 CameraMoving(Vector3 _fromPosition, Vector3 _toPosition){
@@ -387,7 +385,7 @@ public class MainInterfaceScript : MonoBehaviour
 			tmpStyle.font=instance.GuiButtonSmallStyle.font;
 			tmpStyle.alignment=TextAnchor.UpperLeft;
 			tmpStyle.normal.textColor=Color.white;
-			tmpStyle.fontSize=(int)(Screen.height*0.024671054f*1.0f);
+			tmpStyle.fontSize=(int)(Screen.height*0.024671054f);
 			tmpStyle.fontStyle=FontStyle.Normal;
 			tmpStyle.wordWrap=true;
 			
@@ -567,13 +565,13 @@ public class MainInterfaceScript : MonoBehaviour
 		string tmpString2;
 		// A loss or draw gives a quarter of the scene's CP, using integer division. For example,
 		// 10 CP gives 2.
-		int Cp=(int)(MainDoScript.instance.GetWinner()==Winner.blue?StaticClassWithVariables.CPFromScene:StaticClassWithVariables.CPFromScene/4);
+		int Cp=MainDoScript.instance.GetWinner()==Winner.blue?StaticClassWithVariables.CPFromScene:StaticClassWithVariables.CPFromScene/4;
 		tmpString2=Cp>0?Cp.ToString():"none";
 		if(Cp>0 && MainDoScript.instance.GetWinner()!=Winner.blue)
 					tmpString2+="\n75% penalty";
 		tmpString+=tmpString2;
 		
-		tmpStyle.fontSize=(int)(H*0.024671054f*1.0f);
+		tmpStyle.fontSize=(int)(H*0.024671054f);
 		tmpStyle.alignment=TextAnchor.MiddleLeft;
 		tmpStyle.normal.textColor=Color.cyan;
 		GUI.Label(new Rect(W*0.07f,H*0.09f,W*0.9f,H*0.3f),tmpString,tmpStyle);
@@ -590,7 +588,7 @@ public class MainInterfaceScript : MonoBehaviour
 			//if win
 				if(MainDoScript.instance.GetWinner()==Winner.blue)
 					StaticClassWithVariables.TotalCP+=StaticClassWithVariables.CPFromScene;
-				else StaticClassWithVariables.TotalCP+=(int)(StaticClassWithVariables.CPFromScene/4);
+				else StaticClassWithVariables.TotalCP+=StaticClassWithVariables.CPFromScene/4;
 			
 			StaticServiceClass.SaveGamePrefs();
 			

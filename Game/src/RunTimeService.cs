@@ -159,7 +159,7 @@ public class RunTimeService : MonoBehaviour {
 	/// </summary>
 	void InGameHealerTimer()
 	{
-		inGameHealerTimer += Time.deltaTime * 1.0f;
+		inGameHealerTimer += Time.deltaTime;
 		if(inGameHealerTimer > 10.0f)
 		{
 			inGameHealerTimer = 0.0f;

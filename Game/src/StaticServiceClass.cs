@@ -25,10 +25,9 @@ public static class StaticServiceClass {
         Vector3 terrainPoint, normal;
         for (int i = 0; i < 15; i++) {
             randAngle = UnityEngine.Random.Range(0.0f, Mathf.PI * 2);
-            // Upper bound is the integer expression 7 * 100 / 100, which is 7, so samples land
-            // between radius*2 and 7 units away; if radius*2 exceeds 7, Random.Range still returns
-            // values in that span.
-            randDist = UnityEngine.Random.Range(radius * 2, 7 * 100 / 100);
+            // Samples land between radius*2 and 7 units away; if radius*2 exceeds 7, Random.Range
+            // still returns values in that span.
+            randDist = UnityEngine.Random.Range(radius * 2, 7);
             x = randDist * Mathf.Sin(randAngle) + position.x;
             y = randDist * Mathf.Cos(randAngle) + position.z;
             checkPoint = new Vector3(x, position.y + 4, y);
@@ -285,16 +284,16 @@ public static class StaticServiceClass {
         // Each setting keeps its GameSettings default when its key is absent. GRFX_GRASS_CAN_BE is
         // read here but never written by SaveGamePrefs.
         if (PlayerPrefs.HasKey("GRFX_GRASS_CAN_BE")) {
-            StaticClassWithVariables.gameSettings.grassCanBe = PlayerPrefs.GetString("GRFX_GRASS_CAN_BE") == "true" ? true : false;
+            StaticClassWithVariables.gameSettings.grassCanBe = PlayerPrefs.GetString("GRFX_GRASS_CAN_BE") == "true";
         }
         if (PlayerPrefs.HasKey("GRFX_GRASS_VISIBILITY")) {
-            StaticClassWithVariables.gameSettings.grassVisibility = PlayerPrefs.GetString("GRFX_GRASS_VISIBILITY") == "true" ? true : false;
+            StaticClassWithVariables.gameSettings.grassVisibility = PlayerPrefs.GetString("GRFX_GRASS_VISIBILITY") == "true";
         }
         if (PlayerPrefs.HasKey("GRFX_SHADOWS")) {
-            StaticClassWithVariables.gameSettings.shadowsEnabled = PlayerPrefs.GetString("GRFX_SHADOWS") == "true" ? true : false;
+            StaticClassWithVariables.gameSettings.shadowsEnabled = PlayerPrefs.GetString("GRFX_SHADOWS") == "true";
         }
         if (PlayerPrefs.HasKey("MUSIC_ENABLED")) {
-            StaticClassWithVariables.gameSettings.musicEnabled = PlayerPrefs.GetString("MUSIC_ENABLED") == "true" ? true : false;
+            StaticClassWithVariables.gameSettings.musicEnabled = PlayerPrefs.GetString("MUSIC_ENABLED") == "true";
         }
 
         //LoadCp And Skills
@@ -371,7 +370,7 @@ public static class StaticServiceClass {
 
     //graphics functions
     public static void ShadowsToggle(bool stat) {
-        GameObject go = GameObject.Find("Directional light").gameObject;
+        GameObject go = GameObject.Find("Directional light");
         if (stat)
             go.light.shadows = LightShadows.Hard;
         else

@@ -77,7 +77,7 @@ public class TechnologyMenu : MainMenuObjectScr
 		{
 			_tmpS.fontStyle = FontStyle.Bold;	//Title of skill i
 			_tmpS.normal.textColor = Color.white;
-			_tmpS.fontSize = (int)(MainInterfaceScript.instance.GuiButtonSmallStyle.fontSize*1.0f);
+			_tmpS.fontSize = MainInterfaceScript.instance.GuiButtonSmallStyle.fontSize;
 			GUI.Label(new Rect(GW*(k_x), GH*k_y*0.7f + deltaH*(i+0.5f), GW*0.4f, deltaH*0.5f), MainResContainer.instance.skillsTxt.Title[i] ,_tmpS);
 			
 			_tmpS.fontStyle = FontStyle.Italic;	//Description

@@ -74,8 +74,7 @@ namespace Resources
             int num = 0;
             byte[] array = null;
             // The cache Hashtable is created only when the flag text is exactly "1".
-            bool flag = ResourceLoader.useCacheFlag == "1";
-            if (flag)
+            if (ResourceLoader.useCacheFlag == "1")
             {
                 ResourceLoader.useCache = true;
                 ResourceLoader.cache = new System.Collections.Hashtable();

@@ -140,12 +140,12 @@ public class AllActiveObjectsScript : MonoBehaviour
 		Vector3 pos; Quaternion rot;
 		StaticServiceClass.returnContactPointAndNormalWithTerrain(gameObject.transform.position, out pos, out rot);
 
-		GameObject dpis
+		GameObject debris
 			= (GameObject)GameObject.Instantiate(MainResContainer.instance.EnvPrefabs[3],
 		                                     pos, Quaternion.identity
 		                                     *Quaternion.Euler(-90f,0f,0f));
 		// The debris object is removed after 25 seconds.
-		GameObject.Destroy(dpis, 25);
+		GameObject.Destroy(debris, 25);
 
 		GameObject HoleOrFire 
 			= (GameObject)GameObject.Instantiate(build_fire,

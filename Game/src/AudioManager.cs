@@ -22,13 +22,13 @@ public static class AudioManager
 	{
 		if(!StaticClassWithVariables.isSound) return;
 
-		GameObject mainaudius = GameObject.Find("MainGameObj/audiobox");
+		GameObject audioBox = GameObject.Find("MainGameObj/audiobox");
 
 		// Menu sounds share one source, so a new one cuts off the previous.
-		if(mainaudius.audio.isPlaying) mainaudius.audio.Stop();
+		if(audioBox.audio.isPlaying) audioBox.audio.Stop();
 
-		mainaudius.audio.clip = _ac;
-		mainaudius.audio.Play();
+		audioBox.audio.clip = _ac;
+		audioBox.audio.Play();
 	}
 	
 	//set music

@@ -22,11 +22,11 @@ public class CameraScript : MonoBehaviour {
 	
 	void Update()
 	{
-		Vector3 txt = transform.position;
+		Vector3 position = transform.position;
 		// Keeps the camera inside the map bounds before shaking.
-		txt.x = Mathf.Clamp(txt.x, 5.7f, 55);
-		txt.z = Mathf.Clamp(txt.z, -6.5f, 92);
-		transform.position = txt;
+		position.x = Mathf.Clamp(position.x, 5.7f, 55);
+		position.z = Mathf.Clamp(position.z, -6.5f, 92);
+		transform.position = position;
 		
 		_timercount += Time.deltaTime;
 		// For half a second the camera flips between +maxK and -maxK along ShakeDir every

@@ -93,9 +93,9 @@ public class CampaignMenuScr : MainMenuObjectScr {
 
     void GoBackToMainMenu() { //get out from game
         GameObject go = Instantiate(Resources.Load("menus/MainMenu", typeof(GameObject))) as GameObject;
-        MainMenuObjectScr but = go.GetComponent<MainMenuObjectScr>();
+        MainMenuObjectScr mainMenuScr = go.GetComponent<MainMenuObjectScr>();
         //use old skins
-        but.Initialization(GuiButtonSmallStyle, GuiBigPanel, GuiSmallPanel,emptyButtonGUIStyle);
+        mainMenuScr.Initialization(GuiButtonSmallStyle, GuiBigPanel, GuiSmallPanel,emptyButtonGUIStyle);
         //change pixel area to full screen
         interface1Camera.pixelRect = new Rect(0, 0, Screen.width, Screen.height);
         interface1Camera.enabled = true;

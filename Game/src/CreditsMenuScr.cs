@@ -104,9 +104,9 @@ public class CreditsMenuScr : MainMenuObjectScr {
         StaticServiceClass.GrassToggle(StaticClassWithVariables.gameSettings.grassVisibility);
         StaticServiceClass.ShadowsToggle(StaticClassWithVariables.gameSettings.shadowsEnabled);
         GameObject go = Instantiate(Resources.Load("menus/MainMenu", typeof(GameObject))) as GameObject;
-        MainMenuObjectScr but = go.GetComponent<MainMenuObjectScr>();
+        MainMenuObjectScr mainMenuScr = go.GetComponent<MainMenuObjectScr>();
         //use old skins
-        but.Initialization(GuiButtonSmallStyle, GuiBigPanel, GuiSmallPanel, emptyButtonGUIStyle);
+        mainMenuScr.Initialization(GuiButtonSmallStyle, GuiBigPanel, GuiSmallPanel, emptyButtonGUIStyle);
         StaticServiceClass.SaveGamePrefs();
         // Destroyed after the new menu is created, so some menu object always exists.
         Destroy(gameObject);

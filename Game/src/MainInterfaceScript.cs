@@ -56,7 +56,7 @@ public class MainInterfaceScript : MonoBehaviour
 	
 	public bool showAdMessage=false;
 	private float showAdTimer=4.0f;
-	private bool ismaincamplosed;
+	private bool campaignMenuClosed;
 	private GUIStyle tmpStyle=new GUIStyle();
 	
 	
@@ -359,8 +359,8 @@ public class MainInterfaceScript : MonoBehaviour
 		
 		if(showAdMessage){
 			// The campaign menu is destroyed only once, the first time the notice is drawn.
-			if(!ismaincamplosed){
-				ismaincamplosed=true;
+			if(!campaignMenuClosed){
+				campaignMenuClosed=true;
 				GameObject go=GameObject.Find("CampaignMenu(Clone)");
 				if(go!=null)Destroy(go);
 			}

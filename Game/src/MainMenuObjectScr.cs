@@ -50,9 +50,9 @@ public class MainMenuObjectScr : MonoBehaviour {
         GUI.BeginGroup(new Rect((screenWidth - maxW) / 2, (screenHeigth - maxH) / 2, maxW, maxH));
         if (StaticServiceClass.ButtonWithSound(new Rect(maxW * 0.1f, lineHeight * 0.5f, maxW * 0.8f, lineHeight * 0.7f), "Campaign", GuiButtonSmallStyle,SoundsID.ShortMenu)) {
             GameObject go = Instantiate(Resources.Load("menus/CampaignMenu", typeof(GameObject))) as GameObject;
-            MainMenuObjectScr but = go.GetComponent<MainMenuObjectScr>();
+            MainMenuObjectScr mainMenuScr = go.GetComponent<MainMenuObjectScr>();
             //use old skins
-            but.Initialization(GuiButtonSmallStyle, GuiBigPanel, GuiSmallPanel, emptyButtonGUIStyle);
+            mainMenuScr.Initialization(GuiButtonSmallStyle, GuiBigPanel, GuiSmallPanel, emptyButtonGUIStyle);
 
             // Destroy takes effect at the end of the frame, so the remaining buttons in this OnGUI
             // still draw once.
@@ -61,18 +61,18 @@ public class MainMenuObjectScr : MonoBehaviour {
         }
         if (StaticServiceClass.ButtonWithSound(new Rect(maxW * 0.1f, lineHeight * 1.5f, maxW * 0.8f, lineHeight * 0.7f), "Technology", GuiButtonSmallStyle,SoundsID.ShortMenu)) {
             GameObject go = Instantiate(Resources.Load("menus/TechnologiesMenu", typeof(GameObject))) as GameObject;
-            MainMenuObjectScr but = go.GetComponent<MainMenuObjectScr>();
+            MainMenuObjectScr mainMenuScr = go.GetComponent<MainMenuObjectScr>();
             //use old skins
-            but.Initialization(GuiButtonSmallStyle, GuiBigPanel, GuiSmallPanel, emptyButtonGUIStyle);
+            mainMenuScr.Initialization(GuiButtonSmallStyle, GuiBigPanel, GuiSmallPanel, emptyButtonGUIStyle);
 
             Destroy(gameObject);
 
         }
         if (StaticServiceClass.ButtonWithSound(new Rect(maxW * 0.1f, lineHeight * 2.5f, maxW * 0.8f, lineHeight * 0.7f), "Options", GuiButtonSmallStyle,SoundsID.ShortMenu)) {
             GameObject go = Instantiate(Resources.Load("menus/OptionsMenu", typeof(GameObject))) as GameObject;
-            MainMenuObjectScr but = go.GetComponent<MainMenuObjectScr>();
+            MainMenuObjectScr mainMenuScr = go.GetComponent<MainMenuObjectScr>();
             //use old skins
-            but.Initialization(GuiButtonSmallStyle, GuiBigPanel, GuiSmallPanel, emptyButtonGUIStyle);
+            mainMenuScr.Initialization(GuiButtonSmallStyle, GuiBigPanel, GuiSmallPanel, emptyButtonGUIStyle);
 
             Destroy(gameObject);
 
@@ -80,9 +80,9 @@ public class MainMenuObjectScr : MonoBehaviour {
         if (StaticServiceClass.ButtonWithSound(new Rect(maxW * 0.1f, lineHeight * 3.5f, maxW * 0.8f, lineHeight * 0.7f), "Credits", GuiButtonSmallStyle,SoundsID.ShortMenu)) {
             UnityAnalyticsIntegration.ViewAbout();
             GameObject go = Instantiate(Resources.Load("menus/CreditsMenu", typeof(GameObject))) as GameObject;
-            MainMenuObjectScr but = go.GetComponent<MainMenuObjectScr>();
+            MainMenuObjectScr mainMenuScr = go.GetComponent<MainMenuObjectScr>();
             //use old skins
-            but.Initialization(GuiButtonSmallStyle, GuiBigPanel, GuiSmallPanel, emptyButtonGUIStyle);
+            mainMenuScr.Initialization(GuiButtonSmallStyle, GuiBigPanel, GuiSmallPanel, emptyButtonGUIStyle);
 
             Destroy(gameObject);
 

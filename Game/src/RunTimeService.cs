@@ -69,20 +69,20 @@ public class RunTimeService : MonoBehaviour {
 		selectedLevelToSwitch = num;
 	}
 
-	GUIStyle tipStype = new GUIStyle();
+	GUIStyle tipStyle = new GUIStyle();
 
 	private float tipTimer = 4.0f;
 
 
 	void Start ()
 	{
-		tipStype.font = MainInterfaceScript.instance.GuiButtonSmallStyle.font;
-		tipStype.normal.textColor = Color.yellow*0.7f + Color.red;
+		tipStyle.font = MainInterfaceScript.instance.GuiButtonSmallStyle.font;
+		tipStyle.normal.textColor = Color.yellow*0.7f + Color.red;
 		// Font size scales with screen height, e.g. a 760 px screen gives 760/76*2.5 = 25.
-		tipStype.fontSize = (int)( (Screen.height/76.0f) * 2.5f );
-		tipStype.alignment = TextAnchor.MiddleCenter;
-		tipStype.fontStyle = FontStyle.Bold;
-		tipStype.wordWrap = true;
+		tipStyle.fontSize = (int)( (Screen.height/76.0f) * 2.5f );
+		tipStyle.alignment = TextAnchor.MiddleCenter;
+		tipStyle.fontStyle = FontStyle.Bold;
+		tipStyle.wordWrap = true;
 		// One tip is picked per scene start; Random.Range with int bounds excludes the upper
 		// bound, so the index stays within the tips array.
 		tipnum = Random.Range(0, tips.Length);
@@ -96,11 +96,11 @@ public class RunTimeService : MonoBehaviour {
 		{
 			GUI.DrawTexture(new Rect(Screen.width * 0.25f, Screen.height * 0.25f, Screen.width * 0.5f, Screen.height * 0.2f), MainResContainer.instance.gUIResources.LoadingTextureGUI);
 
-			tipStype.normal.textColor = Color.red;
-			GUI.Label(new Rect(Screen.width * 0.052f, Screen.height * 0.752f, Screen.width * 0.9f, Screen.height * 0.15f), tips[tipnum], tipStype);
+			tipStyle.normal.textColor = Color.red;
+			GUI.Label(new Rect(Screen.width * 0.052f, Screen.height * 0.752f, Screen.width * 0.9f, Screen.height * 0.15f), tips[tipnum], tipStyle);
 
-			tipStype.normal.textColor = Color.yellow*0.7f + Color.red;
-			GUI.Label(new Rect(Screen.width * 0.05f, Screen.height * 0.75f, Screen.width * 0.9f, Screen.height * 0.15f), tips[tipnum], tipStype);
+			tipStyle.normal.textColor = Color.yellow*0.7f + Color.red;
+			GUI.Label(new Rect(Screen.width * 0.05f, Screen.height * 0.75f, Screen.width * 0.9f, Screen.height * 0.15f), tips[tipnum], tipStyle);
 
 			// The static string carries the last shown tip into the next scene, where it stays
 			// visible for the first four seconds of tipTimer.
@@ -109,11 +109,11 @@ public class RunTimeService : MonoBehaviour {
 
 		if(tipTimer > 0.0f)
 		{
-			tipStype.normal.textColor = Color.red;
-			GUI.Label(new Rect(Screen.width * 0.052f, Screen.height * 0.752f, Screen.width * 0.9f, Screen.height * 0.15f), tipBeginSceneString, tipStype);
+			tipStyle.normal.textColor = Color.red;
+			GUI.Label(new Rect(Screen.width * 0.052f, Screen.height * 0.752f, Screen.width * 0.9f, Screen.height * 0.15f), tipBeginSceneString, tipStyle);
 			
-			tipStype.normal.textColor = Color.yellow*0.8f + Color.red;
-			GUI.Label(new Rect(Screen.width * 0.05f, Screen.height * 0.75f, Screen.width * 0.9f, Screen.height * 0.15f), tipBeginSceneString, tipStype);
+			tipStyle.normal.textColor = Color.yellow*0.8f + Color.red;
+			GUI.Label(new Rect(Screen.width * 0.05f, Screen.height * 0.75f, Screen.width * 0.9f, Screen.height * 0.15f), tipBeginSceneString, tipStyle);
 		}
 	}
 	
@@ -169,10 +169,10 @@ public class RunTimeService : MonoBehaviour {
 				   StaticClassWithVariables.AllActiveObjects[i].level > 1 &&
 				   StaticClassWithVariables.AllActiveObjects[i].Health < StaticClassWithVariables.AllActiveObjects[i].MaxHealth)
 				{
-					int healTime = (int)(StaticClassWithVariables.AllActiveObjects[i].MaxHealth / 40.0f);
-					MainInterfaceScript.instance.PrintFlyingMessage("+" + healTime.ToString() + " hp",
+					int healPoints = (int)(StaticClassWithVariables.AllActiveObjects[i].MaxHealth / 40.0f);
+					MainInterfaceScript.instance.PrintFlyingMessage("+" + healPoints.ToString() + " hp",
 					                   i.transform.position, Color.green, 2);
-					StaticClassWithVariables.AllActiveObjects[i].Health += healTime;
+					StaticClassWithVariables.AllActiveObjects[i].Health += healPoints;
 					if(StaticClassWithVariables.AllActiveObjects[i].Health > StaticClassWithVariables.AllActiveObjects[i].MaxHealth)
 					{
 						StaticClassWithVariables.AllActiveObjects[i].Health = StaticClassWithVariables.AllActiveObjects[i].MaxHealth;

@@ -40,13 +40,13 @@ public static class StaticServiceClass {
             // Sweeps a capsule of radius*2 down from 10 to 20 units above the point; any collider
             // other than MainTerrain in the sweep marks the spot as occupied.
             hits = Physics.CapsuleCastAll(terrainPoint + Vector3.up * 10, terrainPoint + Vector3.up * 20, radius * 2, -Vector3.up, 40);
-            bool flag = false;
+            bool occupied = false;
             foreach (RaycastHit hit in hits) {
                 if (hit.collider.name != "MainTerrain") {
-                    flag = true;
+                    occupied = true;
                 }
             }
-            if (flag) continue;
+            if (occupied) continue;
             // Measures how far the spot lies above or below the level of the caller's position; 90
             // minus the angle from vertical is the elevation angle, so a point more than 10
             // degrees below the caller is rejected.

@@ -207,7 +207,7 @@ public class AcademyScript : MonoBehaviour
 			yield return null;
 		}
 	
-		AudioManager.PlayMenuSound(MainResContainer.instance.sounds[8]);
+		AudioManager.PlayMenuSound(MainResContainer.instance.sounds[(int)SoundsID.ShortMenu]);
 		Time.timeScale=savedTimeScale;
 		
 		waitfortap=true;
@@ -227,7 +227,7 @@ public class AcademyScript : MonoBehaviour
 		{
 			yield return null;
 		}
-		AudioManager.PlayMenuSound(MainResContainer.instance.sounds[8]);
+		AudioManager.PlayMenuSound(MainResContainer.instance.sounds[(int)SoundsID.ShortMenu]);
 		phase=3;
 		
 		
@@ -266,7 +266,7 @@ public class AcademyScript : MonoBehaviour
 			
 			yield return null;
 		}
-		AudioManager.PlayMenuSound(MainResContainer.instance.sounds[8]);
+		AudioManager.PlayMenuSound(MainResContainer.instance.sounds[(int)SoundsID.ShortMenu]);
 		phase=5;
 		
 		MainInterfaceScript.instance.canGiveOrdersToTank=true;
@@ -304,7 +304,7 @@ public class AcademyScript : MonoBehaviour
 		{
 			yield return null;
 		}
-		AudioManager.PlayMenuSound(MainResContainer.instance.sounds[8]);
+		AudioManager.PlayMenuSound(MainResContainer.instance.sounds[(int)SoundsID.ShortMenu]);
 		phase=7;
 		
 		MainInterfaceScript.instance.canGiveOrdersToTank=true;
@@ -346,7 +346,7 @@ public class AcademyScript : MonoBehaviour
 		Time.timeScale=savedTimeScale;
 		yield return new WaitForSeconds(1f);
 		
-		AudioManager.PlayMenuSound(MainResContainer.instance.sounds[8]);
+		AudioManager.PlayMenuSound(MainResContainer.instance.sounds[(int)SoundsID.ShortMenu]);
 		phase=9;
 		
 		MainInterfaceScript.instance.canGiveOrdersToTank=true;
@@ -390,7 +390,7 @@ public class AcademyScript : MonoBehaviour
 		Time.timeScale=savedTimeScale;
 		yield return new WaitForSeconds(1f);
 		
-		AudioManager.PlayMenuSound(MainResContainer.instance.sounds[8]);
+		AudioManager.PlayMenuSound(MainResContainer.instance.sounds[(int)SoundsID.ShortMenu]);
 		phase=11;
 		
 		MainInterfaceScript.instance.canGiveOrdersToTank=true;
@@ -429,7 +429,7 @@ public class AcademyScript : MonoBehaviour
 		Time.timeScale=savedTimeScale;
 		yield return new WaitForSeconds(1f);
 		
-		AudioManager.PlayMenuSound(MainResContainer.instance.sounds[8]);
+		AudioManager.PlayMenuSound(MainResContainer.instance.sounds[(int)SoundsID.ShortMenu]);
 		phase=13;
 		
 		MainInterfaceScript.instance.canGiveOrdersToTank=true;

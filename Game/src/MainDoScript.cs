@@ -44,15 +44,15 @@ public class MainDoScript : MonoBehaviour {
 		// Tab overwrites skills, CP and scene progress with fixed values and saves them; Space
 		// adds 10 CP.
 		if(Input.GetKeyDown(KeyCode.Tab)){
-			StaticClassWithVariables.Skills[0]=0;
-			StaticClassWithVariables.Skills[1]=0;
-			StaticClassWithVariables.Skills[2]=2;
-			StaticClassWithVariables.Skills[3]=1;
-			StaticClassWithVariables.Skills[4]=1;
-			StaticClassWithVariables.Skills[5]=1;
-			StaticClassWithVariables.Skills[6]=0;
-			StaticClassWithVariables.Skills[7]=0;	
-			StaticClassWithVariables.Skills[8]=0;
+			StaticClassWithVariables.Skills[(int)SkillsID.MainTankVelocityAndManeuverability]=0;
+			StaticClassWithVariables.Skills[(int)SkillsID.MainTankShootRate]=0;
+			StaticClassWithVariables.Skills[(int)SkillsID.MainTankCapacity]=2;
+			StaticClassWithVariables.Skills[(int)SkillsID.FirePower]=1;
+			StaticClassWithVariables.Skills[(int)SkillsID.ArmorQuality]=1;
+			StaticClassWithVariables.Skills[(int)SkillsID.Economic]=1;
+			StaticClassWithVariables.Skills[(int)SkillsID.PriceForKill]=0;
+			StaticClassWithVariables.Skills[(int)SkillsID.RepairQuality]=0;	
+			StaticClassWithVariables.Skills[(int)SkillsID.InGameTankRepaire]=0;
 
 			StaticClassWithVariables.TotalCP=480;
 

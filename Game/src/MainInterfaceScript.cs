@@ -396,7 +396,7 @@ public class MainInterfaceScript : MonoBehaviour
 			tmpStyle.fontStyle=FontStyle.Italic;
 			tmpStyle.active.textColor=Color.magenta;
 			if(GUI.Button(new Rect(W*0.15f,H*0.61f,W*0.5f,H*0.1f),"Tap here for more...",tmpStyle)){
-				AudioManager.PlayMenuSound(MainResContainer.instance.sounds[9]);	
+				AudioManager.PlayMenuSound(MainResContainer.instance.sounds[(int)SoundsID.Menu]);	
 				Application.OpenURL(StaticClassWithVariables.MyUrl);
 				
 			}
@@ -696,7 +696,7 @@ public class MainInterfaceScript : MonoBehaviour
 	
 	
 	private void ServeFriendlyObjectHit(GameObject go){	
-		AudioManager.PlayMenuSound(MainResContainer.instance.sounds[8]);
+		AudioManager.PlayMenuSound(MainResContainer.instance.sounds[(int)SoundsID.ShortMenu]);
 		GameObject go1;
 			if(go.name=="MainBattleTank"){
 				//main one

@@ -61,7 +61,7 @@ public class ParentPopUpMenuScript : MonoBehaviour {
 	/// A menu sound plays every time any pop-up is disabled, including when it is destroyed.
 	/// </summary>
 	protected virtual void OnDisable(){
-		AudioManager.PlayMenuSound(MainResContainer.instance.sounds[9]);
+		AudioManager.PlayMenuSound(MainResContainer.instance.sounds[(int)SoundsID.Menu]);
 	}
 
 

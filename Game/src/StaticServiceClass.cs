@@ -431,21 +431,21 @@ public static class StaticServiceClass {
         switch (_skill) {
             case SkillsID.MainTankVelocityAndManeuverability:
                 // Multipliers grow linearly per level; level 3 at 0.1 gives 1.3, at 0.2 gives 1.6.
-                return 1 + 0.1f * (StaticClassWithVariables.Skills[0]);
+                return 1 + 0.1f * StaticClassWithVariables.Skills[(int)SkillsID.MainTankVelocityAndManeuverability];
             case SkillsID.MainTankShootRate:
-                return 1 + 0.1f * (StaticClassWithVariables.Skills[1]);
+                return 1 + 0.1f * StaticClassWithVariables.Skills[(int)SkillsID.MainTankShootRate];
             case SkillsID.MainTankCapacity:
-                return 10 + 5 * (StaticClassWithVariables.Skills[2]);
+                return 10 + 5 * StaticClassWithVariables.Skills[(int)SkillsID.MainTankCapacity];
             case SkillsID.FirePower:
-                return 1 + 0.2f * (StaticClassWithVariables.Skills[3]);
+                return 1 + 0.2f * StaticClassWithVariables.Skills[(int)SkillsID.FirePower];
             case SkillsID.ArmorQuality:
-                return 1 + 0.2f * (StaticClassWithVariables.Skills[4]);
+                return 1 + 0.2f * StaticClassWithVariables.Skills[(int)SkillsID.ArmorQuality];
             case SkillsID.Economic:
-                return 1 + 0.2f * (StaticClassWithVariables.Skills[5]);
+                return 1 + 0.2f * StaticClassWithVariables.Skills[(int)SkillsID.Economic];
             case SkillsID.PriceForKill:
-                return 1 + 0.3f * (StaticClassWithVariables.Skills[6]);
+                return 1 + 0.3f * StaticClassWithVariables.Skills[(int)SkillsID.PriceForKill];
             case SkillsID.RepairQuality:
-                return 1 + 0.2f * (StaticClassWithVariables.Skills[7]);
+                return 1 + 0.2f * StaticClassWithVariables.Skills[(int)SkillsID.RepairQuality];
             default:
                 return 0;
         }

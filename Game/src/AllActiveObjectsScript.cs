@@ -142,8 +142,7 @@ public class AllActiveObjectsScript : MonoBehaviour
 
 		GameObject debris
 			= (GameObject)GameObject.Instantiate(MainResContainer.instance.EnvPrefabs[3],
-		                                     pos, Quaternion.identity
-		                                     *Quaternion.Euler(-90f,0f,0f));
+		                                     pos, Quaternion.Euler(-90f,0f,0f));
 		// The debris object is removed after 25 seconds.
 		GameObject.Destroy(debris, 25);
 

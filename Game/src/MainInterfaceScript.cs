@@ -771,13 +771,12 @@ public class MainInterfaceScript : MonoBehaviour
 	
 	public bool isMouseWhithinArea(){
 		int H=Screen.height;
-		int interfaceY=0;
 		// The area excludes the bottom 7% of the screen in mouse coordinates, where y is measured
 		// from the bottom. The top bar is handled by the next check.
 		if(Input.mousePosition.y<0.07f*H)
 			return false;
 		
-	if(Input.mousePosition.y>0.9f*H-interfaceY) 
+	if(Input.mousePosition.y>0.9f*H) 
 		return false;
 		
 		return true;
